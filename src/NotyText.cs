@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class NotyText : MonoBehaviour {
+
+    void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
