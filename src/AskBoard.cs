@@ -86,6 +86,7 @@ public class AskBoard : MonoBehaviour
         Constant.LogAnalytics("Video Rewarded", "Show retrieve video fail", AdManager.adsType.ToString());
         gameObject.SetActive(false);
         Time.timeScale = 1;
+        if (reason == REASON.TIME_UP) GameManager.instance.clearTime = 0;
         GameManager.instance.OnGameOver();
     }
 
@@ -132,6 +133,7 @@ public class AskBoard : MonoBehaviour
     {
         gameObject.SetActive(false);
         Time.timeScale = 1;
+        if (reason == REASON.TIME_UP) GameManager.instance.clearTime = 0;
         GameManager.instance.OnGameOver();
 
 		GoogleAnalyticsV3.instance.LogEvent("Game Play", "Cancel revive", "gameplay", 0);

@@ -172,6 +172,7 @@ public class FacebookManager : MonoBehaviour
         if (!canLogin)
         {
             ObscuredPrefs.SetInt("auto_login", 1);
+            canLogin = true;
             if (CoinManager.instance != null)
             {
                 CoinManager.instance.TotalCrystal += 30;

@@ -18,9 +18,9 @@ public class GameOver : MonoBehaviour
 
     void Start () 
 	{		
-		scoreTxt.text = CoinManager.instance.EarnedCoin.ToString();
+		scoreTxt.text = GameManager.instance.Score.ToString();
 
-		coinTxt.text = GameManager.instance.Score.ToString();
+		coinTxt.text = CoinManager.instance.EarnedCoin.ToString();
         // Earned coins are added to the bank here, so Start must run only once per session.
         CoinManager.instance.TotalCoin += CoinManager.instance.EarnedCoin;
 

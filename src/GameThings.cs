@@ -296,7 +296,7 @@ public class EnemyDataConstant
 		// Only zombies carry a size. Every other type is stored as GIANT.
 		switch(data.type)
 		{
-		case Enemy.TYPE.ZOMBIE:
+		case Enemy.TYPE.NORMAL:
 			data.size = (Enemy.SIZE)System.Enum.Parse(typeof(Enemy.SIZE), aSize);
 			break;
 		default:
@@ -314,7 +314,7 @@ public class EnemyDataConstant
 		
 		// Zombie keys join type and size, e.g. ZOMBIE and GIANT give "ZOMBIEGIANT". Other types
 		// use the type name alone.
-		if (pType == Enemy.TYPE.ZOMBIE)
+		if (pType == Enemy.TYPE.NORMAL)
 		{
 			return GameData.Instance.listEnemy[ pType.ToString() + pSize.ToString() ];
 		}

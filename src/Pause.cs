@@ -62,9 +62,9 @@ public class Pause : MonoBehaviour {
         Constant.AddKill(Enemy.totalKill);
         Constant.AddCoin(CoinManager.instance.EarnedCoin);
         Enemy.totalKill = 0;
+        CoinManager.instance.TotalCoin += CoinManager.instance.EarnedCoin;
         CoinManager.instance.EarnedCoin = 0;
         Application.LoadLevel(Application.loadedLevelName);
-        CoinManager.instance.TotalCoin += CoinManager.instance.EarnedCoin;
         Constant.CheckHighScore(GameManager.instance.Score);
     }
     public void OnResume() {

@@ -503,6 +503,22 @@ public class PlayerController : MonoBehaviour
         IsShield = true;
     }
 
+    void OnEnable()
+    {
+        // Only the local hero (instance set in Awake) follows the touches.
+        if (instance != this) return;
+        EasyTouch.On_TouchDown += EasyTouch_On_TouchDown;
+        EasyTouch.On_TouchUp += EasyTouch_On_TouchUp;
+        EasyTouch.On_DoubleTap += EasyTouch_On_DoubleTap;
+    }
+
+    void OnDisable()
+    {
+        EasyTouch.On_TouchDown -= EasyTouch_On_TouchDown;
+        EasyTouch.On_TouchUp -= EasyTouch_On_TouchUp;
+        EasyTouch.On_DoubleTap -= EasyTouch_On_DoubleTap;
+    }
+
     private void EasyTouch_On_DoubleTap(Gesture gesture)
     {
         if(!Dash.instance.canDash)

@@ -77,9 +77,9 @@ public class PlayerControllerMulti : PlayerController {
         BtSpecial.instance.Init();
 
         int value = 0;
-        // Only the "BONUS COIN" ability turns on the magnet; its scale grows with abilityLevel, so
+        // Only the "MAGNET" ability turns on the magnet; its scale grows with abilityLevel, so
         // level 2 doubles it.
-        if (data.abilityType == "BONUS COIN")
+        if (data.abilityType == "MAGNET")
         {
             value = data.abilityLevel;
             

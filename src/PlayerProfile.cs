@@ -280,7 +280,7 @@ public class PlayerProfile {
             ObscuredPrefs.SetString("AchiStatus" + achi.type, achi.status);
         }
         Constant.SetTotalCoinAll(npro.totalCoin);
-        ObscuredPrefs.SetInt("loginDays", npro.loginDays);
+        ObscuredPrefs.SetInt("logday", npro.loginDays);
         Constant.SetTotalKill(npro.totalKill);
         Constant.SetTotalScore(npro.totalScore);
         for (int i = 0; i < npro.abilities.Count; i++)        

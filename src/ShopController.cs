@@ -103,7 +103,7 @@ public class ShopController : MonoBehaviour
 		}
 		SoundManager.PlaySound("Button");
 		// Every Map variant returns to MapSelect, not to the map it came from.
-		if (LoadingController.sourceScene == "Map" || LoadingController.sourceScene == "Map1" || LoadingController.sourceScene == "Map2" || LoadingController.sourceScene == "Map3")
+		if (LoadingController.sourceScene == "Map" || LoadingController.sourceScene == "Map1" || LoadingController.sourceScene == "Map2" || LoadingController.sourceScene == "Map3" || LoadingController.sourceScene == "Map4")
 		{
 			loadingScr.Close("MapSelect");
 		}

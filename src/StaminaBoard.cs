@@ -80,16 +80,17 @@ public class StaminaBoard : MonoBehaviour
         staminaBonus++;
         ObscuredPrefs.SetInt("StaminaBonus", staminaBonus);
         Stamina = GetStaminaMax();
+        ObscuredPrefs.SetInt("STAMINA", stamina);
         Constant.LogAnalytics("Menu Screen Action", "Touch more stamina", "Buy slot", 0);
         Constant.LogFirebaseEvent("Buy more stamina");
     }
     void Start()
     {
         instance = this;
+        staminaBonus = ObscuredPrefs.GetInt("StaminaBonus", 0);
         Stamina = ObscuredPrefs.GetInt("STAMINA", STAMINA_MAX);
         // Stored keys, including "StatinaTime", must keep this spelling to read existing saves.
         string timeString = ObscuredPrefs.GetString("StatinaTime", string.Empty);
-        staminaBonus = ObscuredPrefs.GetInt("StaminaBonus", 0);
         // With no saved time, the refill period counts from now.
         if (timeString == string.Empty)
             staminaTime = DateTime.Now;

@@ -330,6 +330,7 @@ public class VictoryNew : MonoBehaviour
         // Records an extra amount equal to the coins already earned. This must come before the
         // doubling below, or twice that amount would be recorded.
         Constant.AddCoin(CoinManager.instance.EarnedCoin);
+        CoinManager.instance.TotalCoin += CoinManager.instance.EarnedCoin;
         CoinManager.instance.EarnedCoin = CoinManager.instance.EarnedCoin * 2;
 
         // Fifteen coin sprites fly from the video button to the coin label. Each one restarts

@@ -9,9 +9,9 @@ namespace DarkTonic.MasterAudio {
         }
 
         public static string ReplaceUnsafeChars(string source) {
+            source = source.Replace("&", "&amp;");
             source = source.Replace("\'", "&apos;");
             source = source.Replace("\"", "&quot;");
-            source = source.Replace("&", "&amp;");
             return source;
         }
     }

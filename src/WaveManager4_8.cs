@@ -1,0 +1,1 @@
+public class WaveManager4_8 : WaveManager {}

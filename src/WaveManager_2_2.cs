@@ -1,0 +1,1 @@
+public class WaveManager_2_2 : WaveManager {}

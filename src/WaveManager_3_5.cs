@@ -1,0 +1,1 @@
+public class WaveManager_3_5 : WaveManager {}

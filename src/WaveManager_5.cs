@@ -1,0 +1,1 @@
+public class WaveManager_5 : WaveManager {}
