@@ -26,7 +26,13 @@ namespace Host
 				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 				foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				// .NET ignores TypeInitializer.Invoke on a type already initialised: call the .cctor through IL.
+				if (t.TypeInitializer == null) continue;
+				var cctor = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+				var il = cctor.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				((Action)cctor.CreateDelegate(typeof(Action)))();
 			}
 			foreach (var t in typeof(HostGame).Assembly.GetTypes().OrderBy(t => t.Name, StringComparer.Ordinal)) {
 				var m = t.GetMethod("Build", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);

@@ -38,6 +38,7 @@ namespace Host
 			if (c is UI2DSprite) return "sprite " + N(((UI2DSprite)c).sprite2D) + fill;
 			if (c is UITexture) return "texture " + N(((UITexture)c).mainTexture) + fill;
 			if (c is UIToggle) return ((UIToggle)c).value ? "on" : "off";
+			if (c is Toggle) return ((Toggle)c).isOn ? "on" : "off";
 			if (c is Text) return string.IsNullOrEmpty(((Text)c).text) ? null : "text " + Q(((Text)c).text);
 			if (c is Image) {
 				var i = (Image)c;

@@ -13,11 +13,15 @@ public class DebuggerWindow : MonoBehaviour
 	void OnEnable()
 	{
 		Application.logMessageReceived += OnLog;
+		if (text != null)
+			text.gameObject.SetActive(true);
 	}
 
 	void OnDisable()
 	{
 		Application.logMessageReceived -= OnLog;
+		if (text != null)
+			text.gameObject.SetActive(false);
 	}
 
 	void OnLog(string condition, string stackTrace, LogType type)

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The Tut scene's markers: one shows at a time; reaching it (MissionPoint) shows the next, and after the last one
-/// the tutorial goes on.
+/// The Tut scene's markers: one shows at a time; reaching it (MissionPoint) shows the next and tells TutorialManager.
 /// </summary>
 public class TutMission1 : MonoBehaviour
 {
@@ -24,7 +23,6 @@ public class TutMission1 : MonoBehaviour
 		index++;
 		if (index < points.Length)
 			points[index].SetActive(true);
-		else
-			TutorialManager.instance.OnMarkersDone();
+		TutorialManager.instance.OnMarker();
 	}
 }

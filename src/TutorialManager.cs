@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Runs the Tut scene (no countdown there): move to the markers, shoot the bugs with a trial rocket gun, fire its
+/// Runs the Tut scene (no countdown there): walk to the markers, shoot the bugs with a trial rocket gun, fire its
 /// special when it is charged (shown with time stopped), clear the field, then the tutorial victory.
 /// </summary>
 public class TutorialManager : MonoBehaviour
@@ -11,39 +11,47 @@ public class TutorialManager : MonoBehaviour
 	public bool canUseWp;
 	public GameObject specialTut;
 	public TalkDialog dialog;
-	bool markersDone;
+	public BtTut btTut;
+	public Vector2 size = new Vector2(360, 100);
+	int markers;
 
 	void Awake()
 	{
 		instance = this;
+		// Runs before GameManager's Awake: nothing has picked a stage on a first launch, so the tutorial counts as 1-1.
+		MapDetail.selectedMap = 0;
+		MapDetail.selectedLevel = 1;
 	}
 
 	void Start()
 	{
+		GameManager.instance.mapName.text = "Tutorial";
+		// Before the hero's Start, which shows this gun on the special button.
+		PlayerController.instance.InitGunData(GunData.TYPE.POISON);
 		StartCoroutine(Run());
 	}
 
-	// TutMission1 calls this when the last marker is reached.
-	public void OnMarkersDone()
+	// TutMission1 calls this each time a marker is reached.
+	public void OnMarker()
 	{
-		markersDone = true;
+		markers++;
 	}
 
 	void Say(string text)
 	{
-		dialog.InitDialog(text, new Vector2(360, 100), true);
+		dialog.InitDialog(text, size, true);
 	}
 
 	IEnumerator Run()
 	{
-		// One frame, so every Start (hero, special button) has run.
-		yield return null;
-		PlayerController.instance.InitGunData(GunData.TYPE.POISON);
-		BtSpecial.instance.Init();
-		Say("Welcome, pilot! Move left and right to reach the markers.");
-		while (!markersDone)
+		Say("Welcome, pilot! Hold LEFT to walk to the marker on your left.");
+		while (markers < 1)
 			yield return null;
-		Say("Great! Your gun fires by itself. Destroy the bugs!");
+		Say("Good! Now hold RIGHT to walk to the marker on your right.");
+		while (markers < 2)
+			yield return null;
+		btTut.OnPress();
+		Say("Your gun fires by itself. Shoot the bugs to charge your special weapon!");
 		PlayerController.instance.StartAttack();
 		GameManager.instance.IsStart = true;
 		GunData gun = PlayerController.instance.GunData;
@@ -51,18 +59,22 @@ public class TutorialManager : MonoBehaviour
 		{
 			if (Enemy.count <= 0)
 			{
-				Spawn();
+				Spawn(1);
 				yield return new WaitForSeconds(3f);
 			}
 			yield return null;
 		}
-		Say("Your special weapon is charged. Tap it!");
+		Say("Charged! Here come more bugs...");
+		Spawn(2);
+		yield return new WaitForSeconds(2f);
+		Say("Tap the special weapon button!");
 		canUseWp = true;
 		specialTut.SetActive(true);
 		Time.timeScale = 0;
 		// BtSpecial hides the hint and restarts time when the special is fired.
 		while (specialTut.activeSelf)
 			yield return null;
+		Say("Boom! Now clear the rest of the bugs.");
 		while (Enemy.count > 0)
 			yield return null;
 		Say("Well done! You are ready for the real fight.");
@@ -70,11 +82,11 @@ public class TutorialManager : MonoBehaviour
 		GameManager.instance.OnVictoryTut();
 	}
 
-	void Spawn()
+	void Spawn(int number)
 	{
-		GameManager.instance.gateLeft.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.MEDIUM, Enemy.DIRECTION.RIGHT, 1);
+		GameManager.instance.gateLeft.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.MEDIUM, Enemy.DIRECTION.RIGHT, number);
 		GameManager.instance.gateLeft.Init();
-		GameManager.instance.gateRight.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.MEDIUM, Enemy.DIRECTION.LEFT, 1);
+		GameManager.instance.gateRight.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.MEDIUM, Enemy.DIRECTION.LEFT, number);
 		GameManager.instance.gateRight.Init();
 	}
 }

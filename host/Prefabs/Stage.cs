@@ -8,9 +8,9 @@ namespace Host.Prefabs
 {
 	public static class StagePrefabs
 	{
-		// Layers (the stage builder sets the matrix): enemies, hero shots, enemy shots, coins and power-ups.
-		public const int Foes = 8, HeroShots = 9, FoeShots = 10, Pickups = 11;
-		const float G = 2.5f;
+		// Layers (the stage builder sets the matrix): enemies, hero shots, enemy shots, coins and power-ups, the hero's solid body.
+		public const int Foes = 8, HeroShots = 9, FoeShots = 10, Pickups = 11, HeroBody = 12;
+		const float G = 2;
 		static readonly string[] Ball = { "xuong", "tiepdat:.2:xuong", "trung don:.2:xuong", "attack:.7:xuong", "prepare_attack:.5:xuong" };
 		static readonly string[] Fly = { "bay", "prepare_attack:1:bay", "attack:1:bay", "attacked:1:bay", "trung don:.2:bay" };
 		static readonly string[] Crawl = { "bo", "prepare_attack:.8:bo", "trung don:.2:bo", "diebug:1" };
@@ -63,7 +63,7 @@ namespace Host.Prefabs
 			foreach (var n in new[] { "Dash", "Enemy1Die", "RocksBig", "RocksNormal", "RocksSmall", "NormalSmallEff", "NormalLargeEff", "BatEff", "BugEff",
 				"IceEffect_Small", "GroundEx", "PickupExplodeYellow", "PickupExplodeBlue", "PickupExplodeGreen", "PickupExplodePurple", "healthEff", "Bubble" }) {
 				var go = Recycled(n, "Effect", 1);
-				Add<ParticleSystem>(go, p => p.playOnAwake = true);
+				Add<ParticleSystem>(go);
 				Add<ParticleSystem>(Obj("Sub", go));
 				Add<ParticleColor>(go);
 				if (n == "Enemy1Die") Anim(go, "enemy1_die:.5");
@@ -71,6 +71,9 @@ namespace Host.Prefabs
 				Engine.AddPrefab(n, go);
 			}
 
+			var coinEff = Obj("CoinEff");
+			Add<CoinEffect>(coinEff);
+			Engine.AddPrefab("CoinEff", coinEff);
 			foreach (var n in new[] { "TextScore", "TextNoti" }) {
 				var go = Obj(n);
 				Add<TextScore>(go, t => t.label = Add<UILabel>(go));

@@ -22,9 +22,10 @@ namespace Host.Scenes
 
 		public static Stage Build(string scene)
 		{
-			// The project's collision matrix: among enemies, shots and pickups only enemies and hero shots meet.
-			foreach (var l in new[] { Foes, HeroShots, FoeShots, Pickups })
-				foreach (var m in new[] { Foes, HeroShots, FoeShots, Pickups })
+			// The project's collision matrix: among enemies, shots, pickups and the hero's body only enemies and hero shots meet.
+			var layers = new[] { Foes, HeroShots, FoeShots, Pickups, HeroBody };
+			foreach (var l in layers)
+				foreach (var m in layers)
 					Physics2D.IgnoreLayerCollision(l, m, l + m != Foes + HeroShots);
 			var s = new Stage();
 			var camGo = At(Obj("Main Camera"), 0, 0);
@@ -34,7 +35,7 @@ namespace Host.Scenes
 			Add<CameraFollower>(camGo);
 			Add<ShakeCamera>(camGo);
 			Add<BackgroundLayer>(Obj("Background"), b => { b.target = camGo.transform; b.offset = 4; Add<SpriteRenderer>(b.gameObject).sprite = Blank(scene); });
-			foreach (var b in new[] { "down:0:-3.5:30:1", "up:0:4.5:30:1", "left:-7.5:0:1:20", "right:7.5:0:1:20" }) {
+			foreach (var b in new[] { "down:0:-8:40:10", "up:0:9:40:10", "left:-12:0:10:40", "right:12:0:10:40" }) {
 				var p = b.Split(':');
 				At(Box(Obj("Bound_" + p[0]), F(p[3]), F(p[4]), false), F(p[1]), F(p[2])).tag = p[0];
 			}
@@ -198,6 +199,7 @@ namespace Host.Scenes
 			var go = At(Box(Obj("Hero"), .8f, 1.2f, true), 0, -2.4f);
 			go.tag = "Player";
 			Add<Rigidbody2D>(go, r => r.gravityScale = 0);
+			Box(Obj("Body", go), .6f, 1, false, HeroBody);
 			var pc = Add<PlayerController>(go);
 			pc.animators = new Animator[8];
 			pc.hands = new GameObject[8];
@@ -209,9 +211,9 @@ namespace Host.Scenes
 				a.AddTransition("run", "idle", "is_move", false);
 				Add<PlayerEvent>(m, e => e.clr = pc);
 				Add<SoundEvent>(m);
-				pc.hands[i] = At(Obj("Hand", m), .3f, 0);
+				pc.hands[i] = At(Obj("Hand", m), .2f, 0);
 			}
-			var gun = At(Obj("Gun", go), .3f, 0);
+			var gun = Obj("Gun", go);
 			pc.gunImage = Add<SpriteRenderer>(gun);
 			pc.gunImages = new Sprite[7];
 			for (int i = 0; i < 7; i++) pc.gunImages[i] = Blank("gun_" + (GunData.TYPE)i);

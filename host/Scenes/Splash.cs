@@ -18,7 +18,7 @@ namespace Host.Scenes
 			Add<IapManager>(m);
 			Add<NetWorkControl>(m);
 			Add<AdManager>(m);
-			Add<DebuggerWindow>(m, d => d.enabled = false);
+			Add<DebuggerWindow>(m, d => { d.enabled = false; d.text = Label("Log", m, "", false); });
 			Object.Instantiate(Resources.Load("AudioMenu"));
 		}
 	}

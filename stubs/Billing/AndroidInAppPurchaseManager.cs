@@ -14,7 +14,13 @@ public static class AndroidInAppPurchaseManager
 
 	public static readonly AN_InAppClient Client = new AN_InAppClient();
 
-	internal static void Raise(Action<BillingResult> action, BillingResult result) { if (action != null) action(result); }
+	// Handlers of objects gone with an earlier start of the game (Engine.Reset sends no OnDisable) are skipped.
+	internal static void Raise(Action<BillingResult> action, BillingResult result)
+	{
+		if (action == null) return;
+		foreach (Action<BillingResult> a in action.GetInvocationList())
+			if (!(a.Target is UnityEngine.Object) || (UnityEngine.Object)a.Target != null) a(result);
+	}
 	internal static void Purchased(BillingResult r) { Raise(ActionProductPurchased, r); }
 	internal static void Consumed(BillingResult r) { Raise(ActionProductConsumed, r); }
 	internal static void SetupFinished(BillingResult r) { Raise(ActionBillingSetupFinished, r); }

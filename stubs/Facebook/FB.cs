@@ -67,13 +67,14 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		static JsonObject user;	// the signed-in user's entry of facebook.json
+		static GameObject session;	// this start's SDK state: gone with the engine's objects when the game starts anew
 
-		public static bool IsInitialized { get; private set; }
-		public static bool IsLoggedIn { get { return user != null; } }
+		public static bool IsInitialized { get { return session != null; } }
+		public static bool IsLoggedIn { get { return user != null && session != null; } }
 
 		public static void Init(InitDelegate onInitComplete = null)
 		{
-			IsInitialized = true;
+			if (session == null) { session = new GameObject("~Facebook"); UnityEngine.Object.DontDestroyOnLoad(session); user = null; }
 			if (onInitComplete != null) onInitComplete();
 		}
 
@@ -121,7 +122,7 @@ namespace Facebook.Unity
 		// Answers a Graph query as the Graph API shapes it, from the signed-in user's entry.
 		static Result Graph(string query, HttpMethod method)
 		{
-			if (user == null) return new Result(null, "An active access token must be used to query information about the current user.");
+			if (!IsLoggedIn) return new Result(null, "An active access token must be used to query information about the current user.");
 			if (method != HttpMethod.GET) return new Result(null, "(#200) Writing to the Graph API is not available here");
 			int q = query.IndexOf('?');
 			string[] path = (q < 0 ? query : query.Substring(0, q)).Trim('/').Split('/');

@@ -31,7 +31,7 @@ namespace GameServer
 			switch (index)
 			{
 				case "info":
-					var info = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "server.json"))).AsObject();
+					var info = JsonNode.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("GAME_SERVER_SETTINGS") ?? Path.Combine(AppContext.BaseDirectory, "GameServer", "server.json"))).AsObject();
 					info.Remove("about");
 					info["curr_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 					Update(fields, player =>

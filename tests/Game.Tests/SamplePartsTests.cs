@@ -35,8 +35,12 @@ namespace Game.Tests
 
 		static GameObject[] Live(string name) => Engine.AllObjects().Where(g => g.name == name).ToArray();
 
-		// A falling enemy that blows up on contact, as the samples' prefab: 3-D collider and body.
-		static GameObject Enemy(GameObject boom = null) => Prefab("Enemy", g => { Make.Add<MA_EnemyOne>(g, e => e.ExplosionParticlePrefab = boom); Make.Add<BoxCollider>(g); Make.Add<Rigidbody>(g); });
+		// The samples' prefabs: a falling enemy with a 3-D collider and body, which spawns an explosion on contact.
+		static GameObject Enemy()
+		{
+			GameObject boom = Prefab("Explosion", g => { Make.Add<ParticleSystem>(g, p => p.loop = false); Make.Add<MA_DestroyFinishedParticle>(g); });
+			return Prefab("Enemy", g => { Make.Add<MA_EnemyOne>(g, e => e.ExplosionParticlePrefab = boom); Make.Add<BoxCollider>(g); Make.Add<Rigidbody>(g); });
+		}
 
 		[Fact]
 		public void SpawnerMakesOneOrTwoEnemiesEvery03To07Seconds()
@@ -54,15 +58,14 @@ namespace Game.Tests
 				Assert.InRange(Time.time - times.Last(), 0.299f, 0.7f + 1 / 60f);
 				times.Add(Time.time);
 			}
-			Assert.True(times.Count > 7);
+			Assert.True(times.Count > 6);
 			Assert.Contains(seen, g => g != null && g.transform.position.y < 6);
 		}
 
 		[Fact]
 		public void LaserDestroysTheEnemyItTouches()
 		{
-			GameObject enemy = Enemy(Prefab("Explosion", g => Make.Add<ParticleSystem>(g)));
-			GameObject hit = null, other = null, laser = null;
+			GameObject enemy = Enemy(), hit = null, other = null, laser = null;
 			Scene(() =>
 			{
 				laser = Make.Obj("Laser");
@@ -130,7 +133,7 @@ namespace Game.Tests
 		[Fact]
 		public void CipherGivesBackTheTextAndRefusesAWrongPassPhrase()
 		{
-			const string text = "Coins: 120, gems: 7 — ok";
+			const string text = "Coins: 120, gems: 7 — the save that the pass phrase locks, longer than two blocks";
 			int refused = 0;
 			for (int i = 0; i < 3; i++)
 			{

@@ -22,10 +22,17 @@ namespace Game.Tests
 		[Fact]
 		public void Scratch()
 		{
-			var p = Stage(0, 1, false); o.WriteLine("pools " + (typeof(MyPool).GetField("pools", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Static).GetValue(null) == null) + " combo " + (Constant.comboRate == null) + " ti " + (typeof(MyPool).TypeInitializer != null));
+			Play p = null;
 			var sw = System.Diagnostics.Stopwatch.StartNew();
-			o.WriteLine(p.Run("wait 3", "show"));
-			o.WriteLine(p.Run("wait 5", "keydown RightArrow", "wait 1", "keyup RightArrow", "wait 2", "show"));
+			foreach (var line in System.IO.File.ReadAllLines("/tmp/scratch/cmds.txt")) {
+				var a = line.Split(' ');
+				if (a[0] == "!stage") p = Stage(int.Parse(a[1]), int.Parse(a[2]), a.Length > 3);
+				else if (a[0] == "!state") o.WriteLine("hp " + PlayerController.instance.Data.health + " state " + PlayerController.instance.State + " count " + Enemy.count + " kills " + Enemy.totalKill + " earned " + CoinManager.instance.EarnedCoin + " ts " + Time.timeScale);
+				else if (a[0] == "!dbg") { foreach (var b in Object.FindObjectsOfType<PlayerBullet>()) o.WriteLine("bullet " + b.transform.position + " " + b.GetComponent<Collider2D>().enabled + " L" + b.gameObject.layer);
+					foreach (var e in Object.FindObjectsOfType<Enemy>()) o.WriteLine("enemy " + e.transform.position + " col " + e.GetComponent<Collider2D>().enabled + " v " + e.rigid.velocity + " L" + e.gameObject.layer + " scale " + e.transform.localScale);
+					o.WriteLine("shoot " + PlayerController.instance.shootPoint.position); }
+				else { var r = p.Run(line); if (r.Length > 0) o.WriteLine("> " + line + "\n" + r); }
+			}
 			o.WriteLine("ms " + sw.ElapsedMilliseconds);
 		}
 	}

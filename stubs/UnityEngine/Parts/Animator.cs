@@ -73,7 +73,8 @@ namespace UnityEngine
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			if (!Live()) return;
+			// As Unity: a state the controller lacks is not entered (only an animator with no states takes any name).
+			if (!Live() || (table != null && Get(stateName) == null)) return;
 			if (float.IsNegativeInfinity(normalizedTime))
 			{
 				if (stateName == cur && fadeTo == null) return;
@@ -86,7 +87,7 @@ namespace UnityEngine
 		// transitionDuration is normalized to the current state's length, as in Unity.
 		public void CrossFade(string stateName, float transitionDuration)
 		{
-			if (!Live() || (stateName == cur && fadeTo == null) || stateName == fadeTo) return;
+			if (!Live() || (stateName == cur && fadeTo == null) || stateName == fadeTo || (table != null && Get(stateName) == null)) return;
 			State s = Get(cur);
 			fadeTo = stateName; fadeTime = 0; fadeDuration = transitionDuration * (s != null ? s.length : 0);
 			version++;

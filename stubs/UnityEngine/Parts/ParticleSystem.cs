@@ -38,7 +38,7 @@ namespace UnityEngine
 		public bool IsAlive(bool withChildren = true)
 		{
 			foreach (ParticleSystem p in Tree(withChildren))
-				if (p.started && (p.playing || p.t < p.emitEnd + p.startLifetime)) return true;
+				if (p.started && (p.playing || p.t < p.emitEnd + p.startLifetime) || p.Due) return true;
 			return false;
 		}
 
@@ -61,11 +61,14 @@ namespace UnityEngine
 			if (playing && !loop && t >= duration) { playing = false; emitEnd = duration; }
 		}
 
+		// Play on awake: it plays from its object's activation, before that frame's Update.
+		bool Due => playOnAwake && seen < tick - 1 && gameObject.activeInHierarchy;
+
 		internal static void AdvanceAll(float dt)
 		{
 			foreach (ParticleSystem p in FindObjectsOfType<ParticleSystem>())
 			{
-				if (p.seen < tick - 1 && p.playOnAwake) { p.playing = false; p.paused = false; p.Play(false); }
+				if (p.Due) { p.playing = false; p.paused = false; p.Play(false); }
 				p.seen = tick;
 				p.Advance(dt);
 			}

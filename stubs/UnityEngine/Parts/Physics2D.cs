@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine 2D physics (Rigidbody2D, Collider2D family, Physics2D): axis-aligned boxes, velocity and gravity,
-// push-out from solid colliders, trigger/collision enter/stay/exit messages, Raycast. Also the 3-D collider types the code names.
+// push-out from solid colliders, trigger/collision enter/stay/exit messages, Raycast. Also the 3-D collider types the code names and their OnCollisionEnter.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -148,6 +148,7 @@ namespace UnityEngine
 		internal static void Simulate(float dt)
 		{
 			if (dt <= 0) return;
+			Step3D();
 			foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
 			{
 				if (!rb.isKinematic) rb.velocity += gravity * (rb.gravityScale * dt);
@@ -209,6 +210,47 @@ namespace UnityEngine
 				self.rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// 3-D: BoxColliders as world boxes; OnCollisionEnter(Collision) to both when two start touching and one has a Rigidbody.
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		static void Step3D()
+		{
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			var list = new List<(BoxCollider c, Rigidbody rb, float[] lo, float[] hi)>();
+			if (Object.FindObjectsOfType<Rigidbody>().Length > 0)
+				foreach (BoxCollider c in Object.FindObjectsOfType<BoxCollider>())
+				{
+					if (!c.enabled) continue;
+					float[] lo = { float.MaxValue, float.MaxValue, float.MaxValue }, hi = { float.MinValue, float.MinValue, float.MinValue };
+					for (int k = 0; k < 8; k++)
+					{
+						Vector3 p = c.transform.TransformPoint(c.center + Vector3.Scale(c.size, new Vector3((k & 1) - 0.5f, (k >> 1 & 1) - 0.5f, (k >> 2) - 0.5f)));
+						float[] v = { p.x, p.y, p.z };
+						for (int i = 0; i < 3; i++) { lo[i] = Math.Min(lo[i], v[i]); hi[i] = Math.Max(hi[i], v[i]); }
+					}
+					Rigidbody rb = null;
+					for (Transform t = c.transform; t != null && rb == null; t = t.parent) rb = t.GetComponent<Rigidbody>();
+					list.Add((c, rb, lo, hi));
+				}
+			for (int i = 0; i < list.Count; i++)
+				for (int j = i + 1; j < list.Count; j++)
+				{
+					var a = list[i]; var b = list[j];
+					if (a.rb == b.rb || a.lo[0] > b.hi[0] || b.lo[0] > a.hi[0] || a.lo[1] > b.hi[1] || b.lo[1] > a.hi[1] || a.lo[2] > b.hi[2] || b.lo[2] > a.hi[2]) continue;
+					now.Add((a.c, b.c));
+					if (touching.Contains((a.c, b.c))) continue;
+					Hit(a.c, a.rb, new Collision { gameObject = b.rb != null ? b.rb.gameObject : b.c.gameObject });
+					Hit(b.c, b.rb, new Collision { gameObject = a.rb != null ? a.rb.gameObject : a.c.gameObject });
+				}
+			touching = now;
+		}
+
+		static void Hit(Collider c, Rigidbody rb, Collision other)
+		{
+			c.gameObject.SendMessage("OnCollisionEnter", other, SendMessageOptions.DontRequireReceiver);
+			if (rb != null && rb.gameObject != c.gameObject) rb.gameObject.SendMessage("OnCollisionEnter", other, SendMessageOptions.DontRequireReceiver);
+		}
+
 		// As Unity's defaults: triggers are hit, and a collider containing the origin is hit at distance 0.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -248,6 +290,9 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 	}
+
+	// 3-D body: marks the colliders that exchange collision messages; not moved (no 3-D dynamics).
+	public class Rigidbody : Component { }
 
 	public class Collision
 	{

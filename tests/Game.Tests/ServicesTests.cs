@@ -1,0 +1,178 @@
+// Tests: the game's services: rewarded videos, purchases, Facebook, the game server, backup, language, analytics, debug log.
+using System;
+using System.IO;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ServicesTests : IDisposable
+	{
+		readonly StringWriter console = new StringWriter();
+		readonly TextWriter was = Console.Out;
+		public ServicesTests() { Console.SetOut(console); }
+		public void Dispose()
+		{
+			Console.SetOut(was);
+			AndroidInAppPurchaseManager.TestPurchaseSucceeds = false;
+			AndroidInAppPurchaseManager.Client.Inventory.Purchases.Clear();
+			Environment.SetEnvironmentVariable("GAME_SERVER_SETTINGS", null);
+			Environment.SetEnvironmentVariable("UNITY_LANGUAGE", null);
+		}
+
+		static Play Scene(string name, int world = 0, Play p = null)
+		{
+			p = p ?? new Play();
+			p.Run("frames 2");
+			MapDetail.selectedMap = world; MapDetail.selectedLevel = 1;
+			Engine.LoadScene(name);
+			p.Run(name == "Map" ? new[] { "frames 1", "tap GameStart Deactive", "tap GameManager StartGame" } : new[] { "wait 1" });
+			return p;
+		}
+
+		static string Saved(Play p) { return File.ReadAllText(Path.Combine(p.Folder, "GameServerData.json")); }
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void VideoContinuesAfterDeathOrTimeUp(bool dead)
+		{
+			var p = Scene("Map");
+			if (dead) p.Run("tap Hero SuddenDeath");
+			else GameManager.instance.clearTime = 0.1f;
+			var asked = p.Run("frames 2", "show");
+			Assert.Contains(dead ? "AskBoard/Title: label \"Continue?\"" : "AskBoard/Title: label \"Time Up\"", asked);
+			var after = p.Run("tap BtVideo", "wait 4", "show");
+			Assert.DoesNotContain("AskBoard", after);
+			Assert.DoesNotContain("GameOver", after);
+			if (dead) Assert.Contains("Hearts/Heart1: sprite heart", after);
+			else Assert.True(GameManager.instance.clearTime > 10);
+		}
+
+		[Fact]
+		public void VideoGivesStaminaAndDoublesVictoryCoins()
+		{
+			var p = new Play();
+			p.Run("frames 2");
+			ObscuredPrefs.SetInt("STAMINA", 0);
+			Scene("MapDetail", 0, p);
+			var popup = p.Run("tap Level1", "wait 1", "tap BtPlay", "show");
+			Assert.Contains("PopupStamina/BtWatch", popup);
+			var stage = p.Run("tap BtWatch", "wait 3", "show");
+			Assert.StartsWith("scene Map ", stage);
+			Assert.Equal(0, ObscuredPrefs.GetInt("STAMINA", 8));
+
+			p.Run("wait 4");
+			CoinManager.instance.EarnedCoin = 40;
+			p.Run("tap GameManager OnVictory", "wait 8");
+			int before = ObscuredPrefs.GetInt("Coin", 0);
+			p.Run("tap Victory/BtVideo", "wait 1");
+			Assert.Equal(before + 40, ObscuredPrefs.GetInt("Coin", 0));
+		}
+
+		[Fact]
+		public void FacebookLoginShowsNameAndPays30GemsOnce()
+		{
+			var p = new Play();
+			var menu = p.Run("wait 3", "tap BtFb", "wait 1", "show");
+			Assert.Contains("Menu/InGame/Name: text \"Minh\"", menu);
+			Assert.Contains("Menu/InGame/Avatar: rawimage", menu);
+			Assert.DoesNotContain("BtFb", menu);
+			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
+			Assert.Contains("\"facebook_id\":\"100001\",\"user_name\":\"Minh\"", Saved(p));
+			p.Game.Boot();
+			p.Run("wait 3", "tap BtFb", "wait 1");
+			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
+		}
+
+		[Fact]
+		public void MapLoginShowsOwnRowAndOnlineBoardFromPostedScores()
+		{
+			var p = Scene("MapDetail");
+			Assert.Contains("Friends/BtLogin/Label: label \"Log in to see friends\"", p.Run("show"));
+			DeviceStatistics.instance.PushStage(0, 1, 1234, 50, 7);
+			var board = p.Run("tap BtLogin", "wait 1", "show");
+			Assert.Contains("Friends/Me/Name: label \"Minh\"", board);
+			Assert.Contains("Friends/Me/Score: label \"1234\"", board);
+			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
+			p.Run("tap BtBack", "wait 3");
+			Scene("MapDetail", 0, p);
+			Assert.Contains("Grid/Row(Clone)/Score: label \"1234\"", p.Run("show"));
+		}
+
+		[Fact]
+		public void StartReportsDeviceAndUpdateNoticeSlidesIn()
+		{
+			var settings = Path.Combine(Path.GetTempPath(), "game-tests-server-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(settings, "{\"update\":{\"title\":\"New version\",\"message\":\"Please update\",\"url\":\"http://example.com\",\"force\":true}}");
+			Environment.SetEnvironmentVariable("GAME_SERVER_SETTINGS", settings);
+			var p = new Play();
+			var menu = p.Run("wait 3", "show");
+			Assert.Contains("AskUpdate/Title: text \"New version\"", menu);
+			Assert.Contains("AskUpdate/Message: text \"Please update\"", menu);
+			Assert.Contains(DeviceStatistics.androidID, Saved(p));
+		}
+
+		[Fact]
+		public void BackupKeepsProfileAndRestoreReadsIt()
+		{
+			var p = new Play();
+			p.Run("wait 3", "tap BtFb", "wait 1");
+			ObscuredPrefs.SetInt("Coin", 777);
+			DeviceStatistics.instance.BackUp();
+			p.Run("frames 1");
+			var xml = System.Text.Json.JsonDocument.Parse(Saved(p)).RootElement.EnumerateObject().First().Value.GetProperty("backup").GetString();
+			Assert.Contains("<coin>777</coin>", xml);
+			Assert.Contains("<gem>30</gem>", xml);
+
+			var fresh = new Play();
+			fresh.Run("wait 3");
+			PlayerProfile.ReadData(SimpleJSON.JSON.Parse(Json(System.Xml.Linq.XElement.Parse(xml))));
+			Assert.Equal(777, ObscuredPrefs.GetInt("Coin", 0));
+			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
+			Assert.Equal(1, ObscuredPrefs.GetInt("auto_login", 0));
+		}
+
+		// The JSON image of the backup XML as ReadData reads it: lists of Player* rows stay arrays.
+		static string Json(System.Xml.Linq.XElement e)
+		{
+			if (!e.HasElements) return System.Text.Json.JsonSerializer.Serialize(e.Value);
+			var kids = e.Elements().GroupBy(k => k.Name.LocalName);
+			return "{" + string.Join(",", kids.Select(g => "\"" + g.Key + "\":" + (g.Key.StartsWith("Player") ? "[" + string.Join(",", g.Select(Json)) + "]" : Json(g.First())))) + "}";
+		}
+
+		[Fact]
+		public void TextsFollowSystemLanguage()
+		{
+			Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Vietnamese");
+			var p = Scene("MapDetail");
+			Assert.Contains("Thu", p.Run("tap Level1", "wait 1", "show"));
+		}
+
+		[Fact]
+		public void EveryAnalyticsEventPrintsOneLine()
+		{
+			var p = new Play();
+			p.Run("wait 3", "tap BtAbout", "frames 1");
+			Constant.LogFirebaseEvent("test event");
+			Constant.LogUserProperty("user_stars", "5");
+			var lines = console.ToString().Split('\n');
+			Assert.Single(lines, l => l.Trim() == "[analytics] Home Screen Action/Show home screen/");
+			Assert.Single(lines, l => l.Trim() == "[analytics] Home Screen Action/View info/");
+			Assert.Single(lines, l => l.Trim() == "[analytics] firebase test event");
+			Assert.Single(lines, l => l.Trim() == "[analytics] firebase user user_stars=5");
+		}
+
+		[Fact]
+		public void DebugWindowTogglesLogLines()
+		{
+			var p = new Play();
+			p.Run("wait 3", "tap Menu OnShowLog");
+			Debug.Log("hello log");
+			Assert.Contains("Managers/Log: label \"hello log\"", p.Run("show"));
+			Assert.DoesNotContain("Managers/Log", p.Run("tap Menu OnShowLog", "show"));
+		}
+	}
+}
