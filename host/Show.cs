@@ -22,7 +22,7 @@ namespace Host
 					var s = What(c);
 					if (s != null) parts.Add(s);
 				}
-				if (go.tag == "Player" || go.tag == "enemy")
+				if (go.tag == "Player" || go.tag == "enemy" || go.tag == "item")
 					parts.Add(go.tag + " at " + F(at.x) + "," + F(at.y));
 				if (parts.Count > 0) sb.Append('\n').Append(Path(go)).Append(": ").Append(string.Join("; ", parts));
 			}

@@ -101,10 +101,12 @@ public class BtLevel : MonoBehaviour {
 	}
 
 	public void ShowFriend(){
-		// Loads the list only once per time the view opens, and only after DeviceStatistics is
-		// ready.
-		if (DeviceStatistics.isInit && !friendView.activeInHierarchy) {
+		// Loads the list only after DeviceStatistics is ready. The view is shared by the eight
+		// buttons, so the selected level's rows replace the ones shown.
+		if (DeviceStatistics.isInit) {
 			friendView.SetActive(true);
+			foreach (Transform row in grid.transform)
+				Destroy(row.gameObject);
 			DeviceStatistics.instance.GetListHighScore(MapDetail.selectedMap, index, 0, 10, HighScoreProgress);
 		}
 	}

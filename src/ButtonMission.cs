@@ -29,6 +29,7 @@ public class ButtonMission : MonoBehaviour
 	public static int KILL_COUNT { get { return Count(MISSION_TYPE.KILL); } set { SetCount(MISSION_TYPE.KILL, value); } }
 	public static int WIN_COUNT { get { return Count(MISSION_TYPE.WIN); } set { SetCount(MISSION_TYPE.WIN, value); } }
 	public static int COMBOCOUNT { get { return Count(MISSION_TYPE.COMBO); } set { SetCount(MISSION_TYPE.COMBO, value); } }
+	public static int COIN_COUNT { get { return Count(MISSION_TYPE.COIN); } set { SetCount(MISSION_TYPE.COIN, value); } }
 
 	static int Count(MISSION_TYPE t) { return ObscuredPrefs.GetInt("MissionCount" + t, 0); }
 	static void SetCount(MISSION_TYPE t, int value) { ObscuredPrefs.SetInt("MissionCount" + t, value); }
@@ -37,11 +38,9 @@ public class ButtonMission : MonoBehaviour
 	static STATUS GetStatus(MISSION_TYPE t) { return (STATUS)ObscuredPrefs.GetInt("MissionStatus" + t, 0); }
 	static void SetStatus(MISSION_TYPE t, STATUS s) { ObscuredPrefs.SetInt("MissionStatus" + t, (int)s); }
 
-	// COIN counts the lifetime coin tally from the mission's start; ALL counts the missions completed.
+	// ALL counts the missions completed.
 	static int Progress(MISSION_TYPE t)
 	{
-		if (t == MISSION_TYPE.COIN)
-			return Constant.GetTotalCoinAll() - Count(t);
 		if (t != MISSION_TYPE.ALL)
 			return Count(t);
 		int done = 0;
@@ -70,7 +69,7 @@ public class ButtonMission : MonoBehaviour
 		{
 			// A mission counts from the moment it starts.
 			if (value == STATUS.INPROGRESS && GetStatus(type) != STATUS.INPROGRESS)
-				SetCount(type, type == MISSION_TYPE.COIN ? Constant.GetTotalCoinAll() : 0);
+				SetCount(type, 0);
 			SetStatus(type, value);
 			Show();
 		}

@@ -42,6 +42,9 @@ public class CoinController : MonoBehaviour
 		if (player != null && player.Data.abilityType == "DOUBLE COIN" && Random.value < player.Data.abilityRate)
 			coin *= 2;
 		CoinManager.instance.EarnedCoin += coin;
+		ButtonMission.COIN_COUNT += coin;
+		if (ButtonMission.CheckDone(ButtonMission.MISSION_TYPE.COIN))
+			MissionPopup.instance.ShowMission(ButtonMission.MISSION_TYPE.COIN);
 		PoolText.instance.SpawnText(transform.position, "+" + coin, Color.yellow);
 		MyPool.DespawnObj("Enemy", transform);
 	}

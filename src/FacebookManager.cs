@@ -228,6 +228,7 @@ public class FacebookManager : MonoBehaviour
 			}
 		}));
 
+        GetFriends();
         DeviceStatistics.instance.PushInfo();
         if (onGetPlayerData != null)
         {

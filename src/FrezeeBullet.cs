@@ -4,7 +4,9 @@ public class FrezeeBullet : PlayerBullet {
 
     void Start()
     {
-        damage = PlayerController.instance.GunData.damage;
+        // The shop preview fires these with no hero in the scene.
+        if (PlayerController.instance != null && PlayerController.instance.GunData != null)
+            damage = PlayerController.instance.GunData.damage;
     }
 
     /// <summary>

@@ -151,9 +151,9 @@ public class WaveMission
 		case MISSION_TYPE.DASH:
 			return false;
 		case MISSION_TYPE.DESTROY:
-			return WaveManager.instance.alMostDone;
+			return WaveManager.instance != null && WaveManager.instance.alMostDone;
 		case MISSION_TYPE.HIT:
-			return WaveManager.instance.alMostDone;
+			return WaveManager.instance != null && WaveManager.instance.alMostDone;
 		case MISSION_TYPE.SCORE:
 			return value*0.9f <= GameManager.instance.Score; 
 		case MISSION_TYPE.SKILL:

@@ -4,6 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public class GunData
 {
+    [System.Xml.Serialization.XmlType("GunType")] // the backup's XmlSerializer on .NET: a name apart from PlayerData.TYPE
     public enum TYPE
     {
         ICE,

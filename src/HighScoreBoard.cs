@@ -11,6 +11,18 @@ public class HighScoreBoard:MonoBehaviour
     void Start()
     {
         playerHighScore.Init();
+        // Friends' rows: copies of the player's row with the names and scores Facebook gave at login.
+        if (FacebookManager.playerFriends != null)
+        {
+            foreach (FacebookUser friend in FacebookManager.playerFriends)
+            {
+                BtHighScore row = NGUITools.AddChild(grid.gameObject, playerHighScore.gameObject).GetComponent<BtHighScore>();
+                row.value = friend.score;
+                row.name.text = friend.userName;
+                row.gameObject.name = (100 - friend.score).ToString("000");
+                FacebookManager.LoadImgFromID(friend.userID, (Texture texture) => row.avatar.mainTexture = texture);
+            }
+        }
         grid.Reposition();
         // Collects every BtHighScore in the scene, including the player's own entry.
         BtHighScore[] arr = GameObject.FindObjectsOfType<BtHighScore>();

@@ -30,7 +30,7 @@ public class PlayerSpawn : MonoBehaviour {
         image.sprite = listHero[PunNetworlControl.instance.playerType];
         UpdateHeart();
 
-        player1Ava.sprite2D = listHero[(int)PlayerController.instance.Data.type];
+        player1Ava.sprite2D = listHero[PlayerData.GetIndex()];
         player2Ava.sprite2D = listHero[PunNetworlControl.instance.playerType];
         listBugIcon = new System.Collections.Generic.List<BugIcon>();
         listSpawnEnemy = new System.Collections.Generic.List<Enemy>();

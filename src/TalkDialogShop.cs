@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -18,7 +19,7 @@ public class TalkDialogShop : TalkDialog
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>
 	{
 		{ 1, "Welcome to the shop! A gun gives your hero a special weapon." },
-		{ 2, "Here is a Lazer Beam for you, free!" },
+		{ 2, "Spend your reward: tap the Lazer Beam and unlock it!" },
 		{ 3, "Tap Select on the Lazer Beam." },
 		{ 4, "Great! Every gun can be made stronger." },
 		{ 5, "Tap the Lazer Beam to see its upgrades." },
@@ -31,7 +32,7 @@ public class TalkDialogShop : TalkDialog
 		{ 25, "Great! Your hero is stronger now. Good luck!" },
 	};
 	// Steps that wait for the player to use the shop, not for a tap on the dialog.
-	static readonly int[] actions = { 3, 5, 7, 10, 21, 22 };
+	static readonly int[] actions = { 2, 3, 5, 7, 10, 21, 22 };
 
 	public int Step
 	{
@@ -39,12 +40,12 @@ public class TalkDialogShop : TalkDialog
 		set
 		{
 			step = value;
-			if (step == 2 && GunData.IsLock(GunData.TYPE.FIRE))
-				GiveFireGun();
 			// The gun tutorial counts as done once only Home is left.
 			if (step == 10)
 				ObscuredPrefs.SetInt("IsTutShop", 1);
 			InitDialog(texts[step], size, true);
+			if (step == 2)
+				StartCoroutine(WaitForUnlock());
 		}
 	}
 
@@ -67,6 +68,14 @@ public class TalkDialogShop : TalkDialog
 		}
 	}
 
+	// Step 2 goes on once the Lazer Beam is bought (PopupGun.OnUnlock also selects it).
+	IEnumerator WaitForUnlock()
+	{
+		while (GunData.IsLock(GunData.TYPE.FIRE))
+			yield return null;
+		Step = GunData.GetIndex() == (int)GunData.TYPE.FIRE ? 4 : 3;
+	}
+
 	public void OnNext()
 	{
 		if (!isPlaying || System.Array.IndexOf(actions, step) >= 0)
@@ -84,15 +93,5 @@ public class TalkDialogShop : TalkDialog
 		while (!texts.ContainsKey(next))
 			next++;
 		Step = next;
-	}
-
-	void GiveFireGun()
-	{
-		GunData.Unlock(GunData.TYPE.FIRE);
-		foreach (ItemGun item in FindObjectsOfType<ItemGun>())
-		{
-			if (item.gunType == GunData.TYPE.FIRE)
-				item.CheckUpdate();
-		}
 	}
 }

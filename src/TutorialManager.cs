@@ -51,23 +51,20 @@ public class TutorialManager : MonoBehaviour
 		while (markers < 2)
 			yield return null;
 		btTut.OnPress();
-		Say("Your gun fires by itself. Shoot the bugs to charge your special weapon!");
+		Say("Your gun fires up by itself. Walk under the bugs to shoot them!");
 		PlayerController.instance.StartAttack();
 		GameManager.instance.IsStart = true;
 		GunData gun = PlayerController.instance.GunData;
-		while (gun.Progress < 1)
+		while (gun.Progress < 1 || Enemy.count <= 0)
 		{
 			if (Enemy.count <= 0)
 			{
-				Spawn(1);
+				Spawn();
 				yield return new WaitForSeconds(3f);
 			}
 			yield return null;
 		}
-		Say("Charged! Here come more bugs...");
-		Spawn(2);
-		yield return new WaitForSeconds(2f);
-		Say("Tap the special weapon button!");
+		Say("Your special weapon is charged. Tap it!");
 		canUseWp = true;
 		specialTut.SetActive(true);
 		Time.timeScale = 0;
@@ -79,14 +76,16 @@ public class TutorialManager : MonoBehaviour
 			yield return null;
 		Say("Well done! You are ready for the real fight.");
 		yield return new WaitForSeconds(2f);
+		dialog.Deactive();
 		GameManager.instance.OnVictoryTut();
 	}
 
-	void Spawn(int number)
+	// One bug from the gate on the far side of the hero, bouncing towards him.
+	void Spawn()
 	{
-		GameManager.instance.gateLeft.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.MEDIUM, Enemy.DIRECTION.RIGHT, number);
-		GameManager.instance.gateLeft.Init();
-		GameManager.instance.gateRight.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.MEDIUM, Enemy.DIRECTION.LEFT, number);
-		GameManager.instance.gateRight.Init();
+		bool right = PlayerController.instance.transform.position.x < 0;
+		Gate gate = right ? GameManager.instance.gateRight : GameManager.instance.gateLeft;
+		gate.Add(Enemy.TYPE.NORMAL, Enemy.SIZE.SMALL, right ? Enemy.DIRECTION.LEFT : Enemy.DIRECTION.RIGHT, 1);
+		gate.Init();
 	}
 }

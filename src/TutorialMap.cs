@@ -11,7 +11,7 @@ public class TutorialMap : MonoBehaviour
 	public int step;
 	public GameObject box;
 	public UILabel text;
-	static readonly string[] texts = { "Welcome, pilot! Bugs have taken over our worlds.", "Clear stages to earn stars. Stars open new worlds.", "Start with World 1. Good luck!" };
+	static readonly string[] texts = { "Welcome, pilot! Bugs have taken over our worlds.", "Clear stages to earn stars. Stars open new worlds.", "Spend your reward in the Shop, then start with World 1!" };
 
 	void Start()
 	{

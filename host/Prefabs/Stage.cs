@@ -23,10 +23,10 @@ namespace Host.Prefabs
 			Foe<EnemyLinearBig>("LINEAR_BIG", .7f, 0, Fly);
 			Foe<BatEnemy>("BAT", .5f, 0, Fly, e => {
 				e.fire = Obj("Fire", e.gameObject, false);
-				e.col = Box(Obj("Bite", e.gameObject, false), 1, 4, true, Foes);
-				e.col.GetComponent<BoxCollider2D>().offset = new Vector2(0, -2);
+				e.col = Box(Obj("Bite", e.gameObject, false), 1, 5, true, Foes);
+				e.col.GetComponent<BoxCollider2D>().offset = new Vector2(0, -2.5f);
 			});
-			Foe<BeeEnemy>("BEE", .5f, 0, Fly, e => { e.attackHint = Hint(e); e.attackPoint = Point(e, 0, -4.3f); });
+			Foe<BeeEnemy>("BEE", .5f, 0, Fly, e => { e.attackHint = Hint(e); e.attackPoint = Point(e, 0, -5.5f); });
 			foreach (var n in new[] { "BUG", "WORM" })
 				Foe<BugEnemy>(n, .6f, 0, Crawl, e => {
 					Anim(e.gameObject, "openning:1:open", "open");
@@ -137,10 +137,11 @@ namespace Host.Prefabs
 			});
 		}
 
-		// A coin or power-up: solid body that lands on the floor; the hero's trigger picks it up.
+		// A coin or power-up (tag "item": `show` gives its place): solid body that lands on the floor; the hero's trigger picks it up.
 		static void Pickup<T>(string name, Action<T> set) where T : MonoBehaviour
 		{
 			var go = Box(Obj(name), .4f, .4f, false, Pickups);
+			go.tag = "item";
 			Add<Rigidbody2D>(go);
 			Add<SpriteRenderer>(go, s => s.sprite = Blank(name));
 			Add<T>(go, set);

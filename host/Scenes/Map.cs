@@ -1,5 +1,5 @@
 // Host: the stage scenes Map, Map1-Map4 (worlds 1-5; the code reads the world from MapDetail.selectedMap): one builder,
-// Stage.Build, that the Tut scene reuses. The field is 14 x 8 units: floor top y -3, walls x ±7, ceiling y 4.
+// Stage.Build, that the Tut scene reuses. The field is 17 x 8.7 units: floor top y -4.2, walls x ±8.5, ceiling y 4.5.
 using UnityEngine;
 using static Host.Make;
 using static Host.Prefabs.StagePrefabs;
@@ -28,14 +28,14 @@ namespace Host.Scenes
 				foreach (var m in layers)
 					Physics2D.IgnoreLayerCollision(l, m, l + m != Foes + HeroShots);
 			var s = new Stage();
-			var camGo = At(Obj("Main Camera"), 0, 0);
+			var camGo = Obj("Main Camera");
 			camGo.tag = "MainCamera";
 			camGo.transform.position = new Vector3(0, 0, -10);
-			s.cam = Add<Camera>(camGo, c => c.orthographicSize = 4);
+			s.cam = Add<Camera>(camGo, c => c.orthographicSize = 5);
 			Add<CameraFollower>(camGo);
 			Add<ShakeCamera>(camGo);
 			Add<BackgroundLayer>(Obj("Background"), b => { b.target = camGo.transform; b.offset = 4; Add<SpriteRenderer>(b.gameObject).sprite = Blank(scene); });
-			foreach (var b in new[] { "down:0:-8:40:10", "up:0:9:40:10", "left:-12:0:10:40", "right:12:0:10:40" }) {
+			foreach (var b in new[] { "down:0:-9.2:40:10", "up:0:9.5:40:10", "left:-13.5:0:10:40", "right:13.5:0:10:40" }) {
 				var p = b.Split(':');
 				At(Box(Obj("Bound_" + p[0]), F(p[3]), F(p[4]), false), F(p[1]), F(p[2])).tag = p[0];
 			}
@@ -45,13 +45,13 @@ namespace Host.Scenes
 			var uiCam = Add<Camera>(Obj("UICamera", ui), c => c.orthographicSize = 1);
 			Add<UICamera>(uiCam.gameObject);
 			var ingame = s.ingame = Obj("InGame", ui);
-			s.hero = Hero(ui);
+			s.hero = Hero<PlayerController>("Hero");
 			var gm = s.game = Add<GameManager>(Obj("GameManager"));
-			gm.gateCenter = Gate<Gate>("GateCenter", 0, 3);
-			gm.gateLeft = Gate<Gate>("GateLeft", -4.5f, 3);
-			gm.gateRight = Gate<Gate>("GateRight", 4.5f, 3);
-			gm.gateDownLeft = Gate<GateDown>("GateDownLeft", -6.3f, -2.4f, Enemy.DIRECTION.RIGHT);
-			gm.gateDownRight = Gate<GateDown>("GateDownRight", 6.3f, -2.4f, Enemy.DIRECTION.LEFT);
+			gm.gateCenter = Gate<Gate>("GateCenter", 0, 3.5f);
+			gm.gateLeft = Gate<Gate>("GateLeft", -5, 3.5f);
+			gm.gateRight = Gate<Gate>("GateRight", 5, 3.5f);
+			gm.gateDownLeft = Gate<GateDown>("GateDownLeft", -7.8f, -3.6f, Enemy.DIRECTION.RIGHT);
+			gm.gateDownRight = Gate<GateDown>("GateDownRight", 7.8f, -3.6f, Enemy.DIRECTION.LEFT);
 			gm.ingame = ingame;
 			gm.loadingScr = LoadingScene.Overlay(ui, true);
 
@@ -95,10 +95,10 @@ namespace Host.Scenes
 			Add<MissionPopup>(Obj("MissionPopup", ui), m => { m.popup = Obj("Popup", m.gameObject, false); m.missText = Label("Text", m.popup, ""); });
 			Add<StaminaBoard>(Obj("Stamina", ui));
 			Add<SmartVoucher>(Obj("Voucher", ui), v => {
-				v.firstVoucher = Obj("FirstVoucher", ui, false);
-				v.specialVoucher = Obj("SpecialVoucher", ui, false);
-				v.crazy_voucher = Obj("CrazyVoucher", ui, false);
-				v.coinVoucher = Obj("CoinVoucher", ui, false);
+				v.firstVoucher = Label("FirstVoucher", ui, "First pack: 125,000 coins", false).gameObject;
+				v.specialVoucher = Label("SpecialVoucher", ui, "Special pack: 500,000 coins, FIRE gun and GENJI", false).gameObject;
+				v.crazy_voucher = Label("CrazyVoucher", ui, "Crazy pack: 750,000 coins, THUNDER gun and KAMEN", false).gameObject;
+				v.coinVoucher = Label("CoinVoucher", ui, "Trade gems for coins in the shop", false).gameObject;
 			});
 
 			// The countdown: 3, 2, 1, READY! (InterfaceAnimManager shows and hides the children).
@@ -193,14 +193,14 @@ namespace Host.Scenes
 		static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
 		// The hero: trigger body tagged Player; one model per hero type (PlayerData.TYPE order) with its hand; gun, laser,
-		// magnets, shield, buffs.
-		static PlayerController Hero(GameObject ui)
+		// magnets, shield, buffs. The HeroMulti prefab is the same with PlayerControllerMulti.
+		public static T Hero<T>(string name) where T : PlayerController
 		{
-			var go = At(Box(Obj("Hero"), .8f, 1.2f, true), 0, -2.4f);
+			var go = At(Box(Obj(name), .5f, 1, true), 0, -3.6f);
 			go.tag = "Player";
 			Add<Rigidbody2D>(go, r => r.gravityScale = 0);
 			Box(Obj("Body", go), .6f, 1, false, HeroBody);
-			var pc = Add<PlayerController>(go);
+			var pc = Add<T>(go);
 			pc.animators = new Animator[8];
 			pc.hands = new GameObject[8];
 			for (int i = 0; i < 8; i++) {
@@ -214,7 +214,7 @@ namespace Host.Scenes
 				pc.hands[i] = At(Obj("Hand", m), .2f, 0);
 			}
 			var gun = Obj("Gun", go);
-			pc.gunImage = Add<SpriteRenderer>(gun);
+			pc.gunImage = Add<SpriteRenderer>(gun, r => r.sprite = Blank("gun_none"));
 			pc.gunImages = new Sprite[7];
 			for (int i = 0; i < 7; i++) pc.gunImages[i] = Blank("gun_" + (GunData.TYPE)i);
 			pc.shootPoint = At(Obj("ShootPoint", gun), 0, .6f).transform;

@@ -31,6 +31,8 @@ namespace Host.Scenes
 			menu.btFb = Button("BtFb", inGame, menu, "OnFbClick", "Connect");
 			Button("BtAbout", inGame, menu, "OnClickAbout", "About");
 			Button("BtMulti", inGame, menu, "OnMultiClick", "Multiplayer");
+			Button("BtClear", inGame, menu, "Clear", "Clear data");
+			Button("BtLog", inGame, menu, "OnShowLog", "Log");
 
 			Add<SettingController>(Obj("Setting", root), s => s.connectedFb = Obj("ConnectedFb", s.gameObject, false));
 

@@ -167,7 +167,7 @@ namespace Game.Tests
 			Save("firsttime", 1, "Coin", 500);
 			Assert.Contains("About/BtAboutBack", p.Run("wait 3", "tap BtAbout", "wait 1", "show"));
 			Assert.DoesNotContain("About/BtAboutBack", p.Run("tap BtAboutBack", "wait 1", "show"));
-			p.Run("tap Menu Clear");
+			p.Run("tap BtClear");
 			Assert.Equal("", File.ReadAllText(Engine.PrefsPath));
 			p.Run("tap BtStart", "wait 2");
 			Assert.Equal("Tut", LoadingController.targetScene);

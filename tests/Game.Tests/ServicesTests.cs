@@ -42,7 +42,7 @@ namespace Game.Tests
 			var p = Scene("Map");
 			if (dead) p.Run("tap Hero SuddenDeath");
 			else GameManager.instance.clearTime = 0.1f;
-			var asked = p.Run("frames 2", "show");
+			var asked = p.Run("wait 0.5", "show");
 			Assert.Contains(dead ? "AskBoard/Title: label \"Continue?\"" : "AskBoard/Title: label \"Time Up\"", asked);
 			var after = p.Run("tap BtVideo", "wait 4", "show");
 			Assert.DoesNotContain("AskBoard", after);
@@ -73,6 +73,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PurchasesFailOrAreRefusedAndPayNothing()
+		{
+			var p = new Play();
+			p.Run("frames 2");
+			ObscuredPrefs.SetInt("IsTutShop", 1);
+			ObscuredPrefs.SetInt("Crystal", 5);
+			ShopController.startTab = "shop";
+			Scene("Upgrade1", 0, p);
+			p.Run("tap SMALL_GEM", "tap FIRST_PURCHASE", "tap ADS");
+			AndroidInAppPurchaseManager.TestPurchaseSucceeds = true;
+			var shop = p.Run("tap BIG_GEM", "wait 1", "show");
+			Assert.Contains("Wallet/Gems: text \"5\"", shop);
+			Assert.DoesNotContain("Purchasing", shop);
+			var log = console.ToString();
+			Assert.Contains("[analytics] Purchase/Pay package fail/gems_100_Billing Unavailable", log);
+			Assert.Contains("[analytics] Purchase/Pay package fail/first_pack_Billing Unavailable", log);
+			Assert.Contains("[analytics] firebase purchased", log);
+			Assert.Contains("[analytics] Purchase/Pay package fail/hack", log);
+			Assert.DoesNotContain("backup", Saved(p));
+			p.Game.Boot();
+			p.Run("wait 3");
+			Assert.Equal(5, ObscuredPrefs.GetInt("Crystal", 0));
+			Assert.Equal(0, ObscuredPrefs.GetInt("first_pack", 0) + ObscuredPrefs.GetInt("Coin", 0));
+		}
+
+		[Fact]
 		public void FacebookLoginShowsNameAndPays30GemsOnce()
 		{
 			var p = new Play();
@@ -83,7 +109,7 @@ namespace Game.Tests
 			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
 			Assert.Contains("\"facebook_id\":\"100001\",\"user_name\":\"Minh\"", Saved(p));
 			p.Game.Boot();
-			p.Run("wait 3", "tap BtFb", "wait 1");
+			Assert.Contains("Menu/InGame/Name: text \"Minh\"", p.Run("wait 3", "show"));
 			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
 		}
 
@@ -95,11 +121,12 @@ namespace Game.Tests
 			DeviceStatistics.instance.PushStage(0, 1, 1234, 50, 7);
 			var board = p.Run("tap BtLogin", "wait 1", "show");
 			Assert.Contains("Friends/Me/Name: label \"Minh\"", board);
-			Assert.Contains("Friends/Me/Score: label \"1234\"", board);
+			Assert.DoesNotContain("BtLogin", board);
 			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
-			p.Run("tap BtBack", "wait 3");
-			Scene("MapDetail", 0, p);
-			Assert.Contains("Grid/Row(Clone)/Score: label \"1234\"", p.Run("show"));
+			board = Scene("MapDetail", 0, p).Run("show");
+			Assert.Contains("Friends/Me/Score: label \"1234\"", board);
+			Assert.Contains("Grid/Row(Clone)/Name: label \"Minh\"", board);
+			Assert.Contains("Grid/Row(Clone)/Score: label \"1234\"", board);
 		}
 
 		[Fact]
@@ -113,6 +140,8 @@ namespace Game.Tests
 			Assert.Contains("AskUpdate/Title: text \"New version\"", menu);
 			Assert.Contains("AskUpdate/Message: text \"Please update\"", menu);
 			Assert.Contains(DeviceStatistics.androidID, Saved(p));
+			p.Run("tap BtUpdate");
+			Assert.Contains("OpenURL: http://example.com", console.ToString());
 		}
 
 		[Fact]
@@ -121,7 +150,7 @@ namespace Game.Tests
 			var p = new Play();
 			p.Run("wait 3", "tap BtFb", "wait 1");
 			ObscuredPrefs.SetInt("Coin", 777);
-			DeviceStatistics.instance.BackUp();
+			DeviceStatistics.instance.BackUp();	// as ItemInapp does after a purchase (the check server refuses them all)
 			p.Run("frames 1");
 			var xml = System.Text.Json.JsonDocument.Parse(Saved(p)).RootElement.EnumerateObject().First().Value.GetProperty("backup").GetString();
 			Assert.Contains("<coin>777</coin>", xml);
@@ -135,10 +164,10 @@ namespace Game.Tests
 			Assert.Equal(1, ObscuredPrefs.GetInt("auto_login", 0));
 		}
 
-		// The JSON image of the backup XML as ReadData reads it: lists of Player* rows stay arrays.
+		// The JSON image of the backup XML as ReadData reads it: Player* rows always arrays, empty elements {}.
 		static string Json(System.Xml.Linq.XElement e)
 		{
-			if (!e.HasElements) return System.Text.Json.JsonSerializer.Serialize(e.Value);
+			if (!e.HasElements) return e.IsEmpty ? "{}" : System.Text.Json.JsonSerializer.Serialize(e.Value);
 			var kids = e.Elements().GroupBy(k => k.Name.LocalName);
 			return "{" + string.Join(",", kids.Select(g => "\"" + g.Key + "\":" + (g.Key.StartsWith("Player") ? "[" + string.Join(",", g.Select(Json)) + "]" : Json(g.First())))) + "}";
 		}
@@ -148,31 +177,29 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Vietnamese");
 			var p = Scene("MapDetail");
-			Assert.Contains("Thu", p.Run("tap Level1", "wait 1", "show"));
+			Assert.Contains("Mission1: text \"Tiêu diệt toàn bộ kẻ địch\"", p.Run("tap Level1", "wait 1", "show"));
 		}
 
 		[Fact]
 		public void EveryAnalyticsEventPrintsOneLine()
 		{
 			var p = new Play();
-			p.Run("wait 3", "tap BtAbout", "frames 1");
-			Constant.LogFirebaseEvent("test event");
-			Constant.LogUserProperty("user_stars", "5");
-			var lines = console.ToString().Split('\n');
-			Assert.Single(lines, l => l.Trim() == "[analytics] Home Screen Action/Show home screen/");
-			Assert.Single(lines, l => l.Trim() == "[analytics] Home Screen Action/View info/");
-			Assert.Single(lines, l => l.Trim() == "[analytics] firebase test event");
-			Assert.Single(lines, l => l.Trim() == "[analytics] firebase user user_stars=5");
+			p.Run("wait 3", "tap BtAbout");
+			Scene("Map", 0, Scene("MapSelect", 0, p));
+			var lines = console.ToString().Split('\n').Select(l => l.Trim()).ToList();
+			foreach (var e in new[] { "Home Screen Action/Show home screen/", "Home Screen Action/View info/",
+				"firebase user user_stars=0", "Game Balance/Play Game/stage_1_1", "firebase Play level 1_1" })
+				Assert.Single(lines, "[analytics] " + e);
 		}
 
 		[Fact]
 		public void DebugWindowTogglesLogLines()
 		{
 			var p = new Play();
-			p.Run("wait 3", "tap Menu OnShowLog");
+			p.Run("wait 3", "tap BtLog");
 			Debug.Log("hello log");
 			Assert.Contains("Managers/Log: label \"hello log\"", p.Run("show"));
-			Assert.DoesNotContain("Managers/Log", p.Run("tap Menu OnShowLog", "show"));
+			Assert.DoesNotContain("Managers/Log", p.Run("tap BtLog", "show"));
 		}
 	}
 }
