@@ -18,13 +18,16 @@ namespace Host.Scenes
 		public static void Build()
 		{
 			var s = Stage.Build("Multi1");
+			// GameNetwork puts the heroes at y -2.73: the floor and the ground gates come up to them.
+			var lift = Vector3.up * (-2.73f - s.hero.transform.position.y);
+			foreach (var n in new[] { "Bound_down", "GateDownLeft", "GateDownRight" }) GameObject.Find(n).transform.position += lift;
 			Object.DestroyImmediate(s.hero.gameObject);
 			var start = GameObject.Find("GameStart");
 			var gs = start.GetComponent<GameStart>();
 			Object.DestroyImmediate(gs);
 			Add<GameStartMulti>(start, g => { g.countDown = gs.countDown; g.progress = gs.progress; g.missionText = gs.missionText; });
-			// The match's length (the scene's value; GameManager reads none for Multi1).
-			s.game.clearTime = 180;
+			// The match's length: GameManager reads none for Multi1, so the scene holds the stage's (world 1 stage 10).
+			s.game.clearTime = GameData.Instance.listWorld[0].listStage[9].timePlay;
 			// No continue in a match: a fall is the end.
 			s.game.askBoard = null;
 

@@ -2,97 +2,57 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIButtonColor : MonoBehaviour
-{
-	public enum State { Normal, Hover, Pressed, Disabled }
-
-	public GameObject tweenTarget;
-	public Color disabledColor = Color.grey;
-
-	protected State mState;
-	protected bool mInitDone;
-	protected UIWidget mWidget;
-	Color mDefaultColor = Color.white;
-
-	public State state { get { return mState; } }
-
-	public Color defaultColor
-	{
-		get { if (!mInitDone) OnInit(); return mDefaultColor; }
-		set
-		{
-			if (!mInitDone) OnInit();
-			mDefaultColor = value;
-			State st = mState;
-			mState = State.Disabled;
-			SetState(st, false);
-		}
-	}
-
-	void Awake() { if (!mInitDone) OnInit(); }
-
-	protected virtual void OnInit()
-	{
-		mInitDone = true;
-		if (tweenTarget == null) tweenTarget = gameObject;
-		mWidget = tweenTarget.GetComponent<UIWidget>();
-		if (mWidget != null) mDefaultColor = mWidget.color;
-	}
-
-	// NGUI fades the colour over 0.2 s; here it is applied at once.
-	public virtual void SetState(State state, bool instant)
-	{
-		if (!mInitDone) OnInit();
-		if (mState == state) return;
-		mState = state;
-		if (mWidget != null) mWidget.color = state == State.Disabled ? disabledColor : mDefaultColor;
-	}
-}
-
-public class UIButton : UIButtonColor
+public class UIButton : MonoBehaviour
 {
 	public static UIButton current;
 
-	public string disabledSprite;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	UISprite mSprite;
+	bool mInitDone;
+	UIWidget mWidget;
 	string mNormalSprite;
 
 	// Enabled component whose collider (if it has one) is enabled.
 	public bool isEnabled { get { return enabled && NGUITools.ColliderOn(gameObject); } }
 
-	public string normalSprite
+	// The button is always in its normal state here: setting either shows that state again, at once
+	// (NGUI fades the colour over 0.2 s).
+	public Color defaultColor
 	{
-		get { if (!mInitDone) OnInit(); return mNormalSprite; }
 		set
 		{
-			if (!mInitDone) OnInit();
-			bool showing = mSprite != null && !string.IsNullOrEmpty(mNormalSprite) && mNormalSprite == mSprite.spriteName;
-			mNormalSprite = value;
-			if (showing || mState == State.Normal) SetSprite(value);
+			Init();
+			if (mWidget != null) mWidget.color = value;
+			SetSprite(mNormalSprite);
 		}
 	}
 
-	protected override void OnInit()
+	public string normalSprite
 	{
-		base.OnInit();
-		mSprite = mWidget as UISprite;
-		if (mSprite != null) mNormalSprite = mSprite.spriteName;
+		set
+		{
+			Init();
+			mNormalSprite = value;
+			SetSprite(value);
+		}
 	}
 
-	public override void SetState(State state, bool instant)
+	void Awake() { Init(); }
+
+	void Init()
 	{
-		base.SetState(state, instant);
-		SetSprite(state == State.Disabled && !string.IsNullOrEmpty(disabledSprite) ? disabledSprite : mNormalSprite);
+		if (mInitDone) return;
+		mInitDone = true;
+		mWidget = GetComponent<UIWidget>();
+		if (mWidget is UISprite s) mNormalSprite = s.spriteName;
 	}
 
 	void SetSprite(string sp)
 	{
-		if (mSprite != null && !string.IsNullOrEmpty(sp)) mSprite.spriteName = sp;
+		if (mWidget is UISprite s && !string.IsNullOrEmpty(sp)) s.spriteName = sp;
 	}
 
-	protected virtual void OnClick()
+	void OnClick()
 	{
 		if (current != null || !isEnabled) return;
 		current = this;
@@ -107,9 +67,7 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle current;
 
 	public int group;
-	public UIWidget activeSprite;
 	public bool startsActive;
-	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = true;
@@ -121,7 +79,7 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (!mStarted) startsActive = value;
-			else if (group == 0 || value || optionCanBeNone) Set(value);
+			else if (group == 0 || value) Set(value);
 		}
 	}
 
@@ -150,7 +108,6 @@ public class UIToggle : MonoBehaviour
 		{
 			mIsActive = state;
 			startsActive = state;
-			if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 			return;
 		}
 		if (mIsActive == state) return;
@@ -166,7 +123,6 @@ public class UIToggle : MonoBehaviour
 			}
 		}
 		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 		if (current != null) return;
 		current = this;
 		try { EventDelegate.Execute(onChange); }

@@ -1,15 +1,14 @@
-// Stand-in for NGUI 3.x tweens (Tasharen): advance each frame (unscaled time by default), apply the value, call onFinished at the end.
+// Stand-in for NGUI 3.x tweens (Tasharen): advance each frame (unscaled time), apply the value, call onFinished at the end.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public static UITweener current;
 
 	public Style style = Style.Once;
-	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -34,32 +33,20 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	protected virtual void Start() { Update(); }
 
 	void OnDisable() { mStarted = false; }
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
 		if (!mStarted)
 		{
 			mStarted = true;
-			mStartTime = time + delay;
+			mStartTime = Time.unscaledTime + delay;
 		}
-		if (time < mStartTime) return;
-		mFactor += amountPerDelta * delta;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (Time.unscaledTime < mStartTime) return;
+		mFactor += amountPerDelta * Time.unscaledDeltaTime;
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f)
 			{

@@ -22,12 +22,9 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-
 	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
-	public int depth;
 
 	public override float alpha
 	{
@@ -73,17 +70,11 @@ public class UITexture : UIBasicSprite
 public class UILabel : UIWidget
 {
 	string mText = "";
-	int mFontSize = 16;
+	public int fontSize = 16;
 
 	public string text
 	{
 		get { return mText; }
 		set { mText = value ?? ""; }
-	}
-
-	public int fontSize
-	{
-		get { return mFontSize; }
-		set { mFontSize = Mathf.Clamp(value, 0, 256); }
 	}
 }

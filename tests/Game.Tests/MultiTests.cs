@@ -100,7 +100,7 @@ namespace Game.Tests
 				bool followed = false;
 				int step = 0;
 				Both(a, b, "the end", (x, y) => {
-					if (step++ % 3 == 0) a.Send("tap PunNetwork SendEnemy ITEM_BULLET");
+					if (step++ % 2 == 0) a.Send("tap PunNetwork SendEnemy ITEM_BULLET");
 					foreach (var s in new[] { new[] { x, y }, new[] { y, x } }) {
 						int own = Count(s[0], "InGame/Hearts/Heart");
 						followed |= own > 0 && own < 3 && Count(s[1], "OpponentHearts/Heart") == own;
