@@ -10,7 +10,7 @@ public class Gesture
 
 public class EasyTouch : MonoBehaviour
 {
-	public enum SwipeDirection { None, Left, Right, Up, Down }
+	public enum SwipeDirection { None, Left, Right }
 
 	public static event Action<Gesture> On_TouchStart, On_TouchDown, On_TouchUp, On_DoubleTap, On_Swipe, On_SwipeEnd;
 

@@ -12,17 +12,16 @@ namespace Facebook.Unity
 {
 	public delegate void InitDelegate();
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{
 		string Error { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 		string RawResult { get; }
-		bool Cancelled { get; }
 	}
 	public interface IGraphResult : IResult { Texture2D Texture { get; } }
-	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+	public interface ILoginResult : IResult { }
 
 	class Result : IGraphResult, ILoginResult
 	{
@@ -30,9 +29,7 @@ namespace Facebook.Unity
 		public string Error { get; set; }
 		public IDictionary<string, object> ResultDictionary { get; set; }
 		public string RawResult { get; set; }
-		public bool Cancelled { get; set; }
 		public Texture2D Texture { get; set; }
-		public AccessToken AccessToken { get; set; }
 		public Result(Dictionary<string, object> dict, string error = null)
 		{
 			ResultDictionary = dict;
@@ -46,7 +43,6 @@ namespace Facebook.Unity
 		public static AccessToken CurrentAccessToken { get; internal set; }
 		public string UserId { get; internal set; }
 		public string TokenString { get; internal set; }
-		public List<string> Permissions { get; internal set; }
 	}
 
 	public static class Utilities
@@ -96,9 +92,8 @@ namespace Facebook.Unity
 			if (user == null) result = new Result(null, error);
 			else
 			{
-				AccessToken.CurrentAccessToken = new AccessToken { UserId = Str(user, "id"), TokenString = "local-" + Str(user, "id"), Permissions = new List<string>(permissions ?? new string[0]) };
+				AccessToken.CurrentAccessToken = new AccessToken { UserId = Str(user, "id"), TokenString = "local-" + Str(user, "id") };
 				result = new Result(new Dictionary<string, object> { { "user_id", Str(user, "id") }, { "access_token", AccessToken.CurrentAccessToken.TokenString } });
-				result.AccessToken = AccessToken.CurrentAccessToken;
 			}
 			if (callback != null) callback(result);
 		}
@@ -112,7 +107,7 @@ namespace Facebook.Unity
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
 			Result result;
-			try { result = Graph(query, method); }
+			try { result = Graph(query); }
 			catch (Exception e) { result = new Result(null, e.Message); }
 			if (callback != null) callback(result);
 		}
@@ -120,10 +115,9 @@ namespace Facebook.Unity
 		static string Str(JsonNode n, string key) { return n?[key]?.GetValue<string>(); }
 
 		// Answers a Graph query as the Graph API shapes it, from the signed-in user's entry.
-		static Result Graph(string query, HttpMethod method)
+		static Result Graph(string query)
 		{
 			if (!IsLoggedIn) return new Result(null, "An active access token must be used to query information about the current user.");
-			if (method != HttpMethod.GET) return new Result(null, "(#200) Writing to the Graph API is not available here");
 			int q = query.IndexOf('?');
 			string[] path = (q < 0 ? query : query.Substring(0, q)).Trim('/').Split('/');
 			var args = new Dictionary<string, string>();
@@ -143,23 +137,18 @@ namespace Facebook.Unity
 			JsonNode person = people.FirstOrDefault(p => Str(p, "id") == id);
 
 			if (path.Length == 1 && person != null)
-				return new Result(Node(person, fields ?? "id,name"));
+				return new Result(Node(person, fields));
 			if (path.Length == 2 && path[1] == "picture" && person != null)
-			{
-				string w, h;
-				var r = new Result(new Dictionary<string, object>());
-				r.Texture = new Texture2D(args.TryGetValue("width", out w) ? int.Parse(w) : 50, args.TryGetValue("height", out h) ? int.Parse(h) : 50);
-				return r;
-			}
+				return new Result(new Dictionary<string, object>()) { Texture = new Texture2D(1, 1) };
 			if (path.Length == 2 && path[0] == "me" && path[1] == "friends")
 			{
 				var friends = people.Skip(1).ToList();
-				var data = friends.Take(limit).Select(f => (object)Node(f, fields ?? "id,name")).ToList();
+				var data = friends.Take(limit).Select(f => (object)Node(f, fields)).ToList();
 				return new Result(new Dictionary<string, object> { { "data", data }, { "summary", new Dictionary<string, object> { { "total_count", (long)friends.Count } } } });
 			}
 			if (path.Length == 2 && path[0] == "app" && path[1] == "scores")
 			{
-				var want = Fields(fields ?? "score,user");
+				var want = Fields(fields);
 				var data = people.Where(p => p["score"] != null).OrderByDescending(p => p["score"].GetValue<long>()).Take(limit).Select(p =>
 				{
 					var entry = new Dictionary<string, object>();
@@ -205,7 +194,6 @@ namespace Facebook.Unity
 					case "id": node["id"] = Str(p, "id"); break;
 					case "name": node["name"] = name; break;
 					case "first_name": node["first_name"] = sp < 0 ? name : name.Substring(0, sp); break;
-					case "last_name": node["last_name"] = sp < 0 ? "" : name.Substring(sp + 1); break;
 					case "email": if (p == user && Str(p, "email") != null) node["email"] = Str(p, "email"); break;
 					case "picture":
 						long w = Modifier(f.Value, "width"), h = Modifier(f.Value, "height");

@@ -15,30 +15,15 @@ public static class GraphUtil
 		return (string)data["url"];
 	}
 
-	public static string GetPictureQuery(string facebookID, int? width = null, int? height = null, string type = null, bool onlyURL = false)
+	public static string GetPictureQuery(string facebookID, int width, int height)
 	{
-		string query = string.Format("/{0}/picture", facebookID);
-		string param = width != null ? "&width=" + width : "";
-		param += height != null ? "&height=" + height : "";
-		param += type != null ? "&type=" + type : "";
-		if (onlyURL) param += "&redirect=false";
-		if (param != "") query += "?g" + param;
-		return query;
+		return "/" + facebookID + "/picture?g&width=" + width + "&height=" + height;
 	}
 
-	// Pictures are not downloaded: the texture is blank, sized as the URL asks (no URL, no callback).
+	// Pictures are not downloaded: the texture is blank (no URL, no callback).
 	public static IEnumerator LoadImgEnumerator(string imgURL, Action<Texture> callback)
 	{
 		yield return null;
-		if (string.IsNullOrEmpty(imgURL)) yield break;
-		int w = 50, h = 50;
-		int q = imgURL.IndexOf('?');
-		if (q >= 0)
-			foreach (string kv in imgURL.Substring(q + 1).Split('&'))
-			{
-				if (kv.StartsWith("width=")) int.TryParse(kv.Substring(6), out w);
-				if (kv.StartsWith("height=")) int.TryParse(kv.Substring(7), out h);
-			}
-		callback(new Texture2D(w, h));
+		if (!string.IsNullOrEmpty(imgURL)) callback(new Texture2D(1, 1));
 	}
 }

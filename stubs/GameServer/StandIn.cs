@@ -57,7 +57,6 @@ namespace GameServer
 					});
 					return "1";
 				case "lb_single":
-					if (Field(fields, "type") != "stage" || Field(fields, "data_type") != "high_score") return null;
 					return Leaderboard(fields);
 			}
 			return null;
@@ -80,6 +79,7 @@ namespace GameServer
 			stages[key] = new JsonObject { ["high_score"] = s, ["clear_time"] = long.TryParse(time, out long t) ? t : 0, ["high_combo"] = long.TryParse(combo, out long c) ? c : 0 };
 		}
 
+		// The stage's high scores (the one board the game asks for), from place "from" on, "num" of them.
 		static string Leaderboard(Dictionary<string, string> fields)
 		{
 			string key = Field(fields, "world") + "." + Field(fields, "stage");
@@ -87,9 +87,7 @@ namespace GameServer
 			var ranked = Load().Where(p => p.Value["stages"]?[key] != null)
 				.Select(p => new { id = p.Key, player = p.Value, score = (long)p.Value["stages"][key]["high_score"] })
 				.OrderByDescending(p => p.score).ThenBy(p => p.id, StringComparer.Ordinal).ToList();
-			int from, num;
-			if (!int.TryParse(Field(fields, "from"), out from) || from < 0) from = 0;
-			if (!int.TryParse(Field(fields, "num"), out num)) num = 10;
+			int from = int.Parse(Field(fields, "from")), num = int.Parse(Field(fields, "num"));
 			int mine = ranked.FindIndex(p => p.id == me);
 			var board = new JsonArray();
 			foreach (var p in ranked.Skip(from).Take(num))

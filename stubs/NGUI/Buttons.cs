@@ -2,54 +2,85 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIButton : MonoBehaviour
+public class UIButtonColor : MonoBehaviour
+{
+	public enum State { Normal, Disabled }
+
+	protected State mState;
+	protected bool mInitDone;
+	protected UIWidget mWidget;
+	Color mDefaultColor = Color.white;
+
+	public Color defaultColor
+	{
+		set
+		{
+			if (!mInitDone) OnInit();
+			mDefaultColor = value;
+			State st = mState;
+			mState = State.Disabled;
+			SetState(st, false);
+		}
+	}
+
+	void Awake() { if (!mInitDone) OnInit(); }
+
+	protected virtual void OnInit()
+	{
+		mInitDone = true;
+		mWidget = GetComponent<UIWidget>();
+		if (mWidget != null) mDefaultColor = mWidget.color;
+	}
+
+	// NGUI fades the colour over 0.2 s; here it is applied at once.
+	public virtual void SetState(State state, bool instant)
+	{
+		if (!mInitDone) OnInit();
+		if (mState == state) return;
+		mState = state;
+		if (mWidget != null) mWidget.color = state == State.Disabled ? Color.grey : mDefaultColor;
+	}
+}
+
+public class UIButton : UIButtonColor
 {
 	public static UIButton current;
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	bool mInitDone;
-	UIWidget mWidget;
+	UISprite mSprite;
 	string mNormalSprite;
 
 	// Enabled component whose collider (if it has one) is enabled.
 	public bool isEnabled { get { return enabled && NGUITools.ColliderOn(gameObject); } }
 
-	// The button is always in its normal state here: setting either shows that state again, at once
-	// (NGUI fades the colour over 0.2 s).
-	public Color defaultColor
-	{
-		set
-		{
-			Init();
-			if (mWidget != null) mWidget.color = value;
-			SetSprite(mNormalSprite);
-		}
-	}
-
 	public string normalSprite
 	{
 		set
 		{
-			Init();
+			if (!mInitDone) OnInit();
+			bool showing = mSprite != null && !string.IsNullOrEmpty(mNormalSprite) && mNormalSprite == mSprite.spriteName;
 			mNormalSprite = value;
-			SetSprite(value);
+			if (showing || mState == State.Normal) SetSprite(value);
 		}
 	}
 
-	void Awake() { Init(); }
-
-	void Init()
+	protected override void OnInit()
 	{
-		if (mInitDone) return;
-		mInitDone = true;
-		mWidget = GetComponent<UIWidget>();
-		if (mWidget is UISprite s) mNormalSprite = s.spriteName;
+		base.OnInit();
+		mSprite = mWidget as UISprite;
+		if (mSprite != null) mNormalSprite = mSprite.spriteName;
+	}
+
+	public override void SetState(State state, bool instant)
+	{
+		base.SetState(state, instant);
+		SetSprite(mNormalSprite);
 	}
 
 	void SetSprite(string sp)
 	{
-		if (mWidget is UISprite s && !string.IsNullOrEmpty(sp)) s.spriteName = sp;
+		if (mSprite != null && !string.IsNullOrEmpty(sp)) mSprite.spriteName = sp;
 	}
 
 	void OnClick()

@@ -1,4 +1,4 @@
-// Stand-in for NGUI 3.x EventDelegate (Tasharen): a callback or a method called by name on a target, as scenes wire them.
+// Stand-in for NGUI 3.x EventDelegate (Tasharen): a method called by name on a target, as scenes wire them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,37 +9,14 @@ using UnityEngine;
 [Serializable]
 public class EventDelegate
 {
-	public delegate void Callback();
-
-	[Serializable]
-	public class Parameter
-	{
-		public object value;
-	}
-
-	public bool oneShot;
-
 	MonoBehaviour mTarget;
 	string mMethodName;
-	Callback mCallback;
 	MethodInfo mMethod;
-	Parameter[] mParameters;
-
-	public EventDelegate(Callback call) { mCallback = call; }
 
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
 		mTarget = target;
 		mMethodName = methodName;
-	}
-
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
-	// One slot per parameter of the method; set their values to pass arguments.
-	public Parameter[] parameters
-	{
-		get { Cache(); return mParameters; }
 	}
 
 	// The most derived declaration wins (public or private); among overloads, the one with fewest parameters.
@@ -51,42 +28,25 @@ public class EventDelegate
 			foreach (MethodInfo m in t.GetMethods(flags))
 				if (m.Name == mMethodName && (mMethod == null || m.GetParameters().Length < mMethod.GetParameters().Length))
 					mMethod = m;
-		if (mMethod == null) return;
-		mParameters = new Parameter[mMethod.GetParameters().Length];
-		for (int i = 0; i < mParameters.Length; i++) mParameters[i] = new Parameter();
 	}
 
-	public bool Execute()
+	// Parameters get their type's default value, as NGUI passes unset ones.
+	void Execute()
 	{
-		if (mCallback != null)
-		{
-			mCallback();
-			return true;
-		}
-		if (mTarget == null) return false;
+		if (mTarget == null) return;
 		Cache();
 		if (mMethod == null)
 		{
 			Debug.LogError("EventDelegate: no method " + mTarget.GetType().Name + "." + mMethodName);
-			return false;
+			return;
 		}
 		ParameterInfo[] pi = mMethod.GetParameters();
-		object[] args = null;
-		if (pi.Length > 0)
-		{
-			args = new object[pi.Length];
-			for (int i = 0; i < pi.Length; i++)
-			{
-				object v = mParameters[i].value;
-				args[i] = v == null && pi[i].ParameterType.IsValueType ? Activator.CreateInstance(pi[i].ParameterType) : v;
-			}
-		}
+		object[] args = Array.ConvertAll(pi, p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
 		try { mMethod.Invoke(mTarget, args); }
 		catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-		return true;
 	}
 
-	// Runs each delegate in order; one-shot delegates are removed after running.
+	// Runs each delegate in order.
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
@@ -98,11 +58,6 @@ public class EventDelegate
 				del.Execute();
 				if (i >= list.Count) break;
 				if (list[i] != del) continue;
-				if (del.oneShot)
-				{
-					list.RemoveAt(i);
-					continue;
-				}
 			}
 			++i;
 		}

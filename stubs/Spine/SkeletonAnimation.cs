@@ -1,5 +1,4 @@
-// Stand-in for the Spine runtime (spine-unity 3.x): the animation set on each track is kept, nothing drawn.
-using System.Collections.Generic;
+// Stand-in for the Spine runtime (spine-unity 3.x): nothing drawn, so nothing to keep of what plays.
 using UnityEngine;
 
 namespace Spine
@@ -9,32 +8,9 @@ namespace Spine
 		public void SetToSetupPose() { }
 	}
 
-	public class Animation
-	{
-		public string Name;
-	}
-
-	public class TrackEntry
-	{
-		public Animation Animation;
-		public bool Loop;
-	}
-
 	public class AnimationState
 	{
-		readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-
-		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-		{
-			return tracks[trackIndex] = new TrackEntry { Animation = new Animation { Name = animationName }, Loop = loop };
-		}
-
-		// For the host's view of what plays.
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			TrackEntry e;
-			return tracks.TryGetValue(trackIndex, out e) ? e : null;
-		}
+		public void SetAnimation(int trackIndex, string animationName, bool loop) { }
 	}
 }
 

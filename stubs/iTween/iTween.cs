@@ -19,7 +19,7 @@ public class iTween : MonoBehaviour
 		return h;
 	}
 
-	// Keys read: "path" (Vector3[]), "time" (default 1 s), "oncomplete" (method name on the target). Only linear easing exists here.
+	// Keys read: "path" (Vector3[]), "time" (seconds), "oncomplete" (method name on the target). Only linear easing exists here.
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		foreach (iTween old in target.GetComponents<iTween>()) if (!old.done) { old.done = true; Destroy(old); }
@@ -28,7 +28,7 @@ public class iTween : MonoBehaviour
 
 	void Begin()
 	{
-		time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1;
+		time = Convert.ToSingle(args["time"]);
 		Vector3[] path = (Vector3[])args["path"];
 		int offset = transform.position != path[0] ? 2 : 1;
 		points = new Vector3[path.Length + offset + 1];
@@ -44,12 +44,12 @@ public class iTween : MonoBehaviour
 		if (done) return;
 		if (points == null) Begin();
 		runningTime += Time.deltaTime;
-		float p = time > 0 ? Mathf.Min(runningTime / time, 1) : 1;
+		float p = Mathf.Min(runningTime / time, 1);
 		transform.position = Interp(p);
 		if (p < 1) return;
 		done = true;
 		Destroy(this);
-		if (args.Contains("oncomplete")) gameObject.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage((string)args["oncomplete"], null, SendMessageOptions.DontRequireReceiver);
 	}
 
 	Vector3 Interp(float t)

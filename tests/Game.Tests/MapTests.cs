@@ -146,6 +146,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("BtPaySlot", shown);
 			Assert.Equal(1, PlayerPrefs.GetInt("StaminaBonus"));
 			Assert.Contains("PopupEnough/Title: label \"Not Enough Gem\"", p.Run("tap BtExtraSlot", "tap BtPaySlot", "wait 1", "show"));
+			// The next screen reads the refill and the slot back.
+			Assert.Contains("Stamina/Count: label \"9/9\"", p.Run("tap World1/Content/BtPlay", "wait 2", "show"));
 		}
 
 		[Fact]

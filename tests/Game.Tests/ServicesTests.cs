@@ -107,6 +107,8 @@ namespace Game.Tests
 			Assert.Contains("Menu/InGame/Avatar: rawimage", menu);
 			Assert.DoesNotContain("BtFb", menu);
 			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
+			p.Run("tap Menu OnFbClick", "wait 1");	// connecting again in the same run
+			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
 			Assert.Contains("\"facebook_id\":\"100001\",\"user_name\":\"Minh\"", Saved(p));
 			p.Game.Boot();
 			Assert.Contains("Menu/InGame/Name: text \"Minh\"", p.Run("wait 3", "show"));
@@ -150,6 +152,7 @@ namespace Game.Tests
 			var p = new Play();
 			p.Run("wait 3", "tap BtFb", "wait 1");
 			ObscuredPrefs.SetInt("Coin", 777);
+			ObscuredPrefs.SetInt("logday", 4);
 			DeviceStatistics.instance.BackUp();	// as ItemInapp does after a purchase (the check server refuses them all)
 			p.Run("frames 1");
 			var xml = System.Text.Json.JsonDocument.Parse(Saved(p)).RootElement.EnumerateObject().First().Value.GetProperty("backup").GetString();
@@ -162,6 +165,7 @@ namespace Game.Tests
 			Assert.Equal(777, ObscuredPrefs.GetInt("Coin", 0));
 			Assert.Equal(30, ObscuredPrefs.GetInt("Crystal", 0));
 			Assert.Equal(1, ObscuredPrefs.GetInt("auto_login", 0));
+			Assert.Equal(4, ObscuredPrefs.GetInt("logday", 0));
 		}
 
 		// The JSON image of the backup XML as ReadData reads it: Player* rows always arrays, empty elements {}.

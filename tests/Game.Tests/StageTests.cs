@@ -221,10 +221,12 @@ namespace Game.Tests
 			Assert.Contains("UI/PauseCount/Count: label \"2\"", s);
 			Assert.Contains("timeScale 0", s);
 			Assert.Contains("timeScale 1", p.Run("wait 2", "show"));
-			// Replay from pause costs a stamina and starts the stage again.
+			// Replay from pause costs a stamina, pays the coins earned and starts the stage again.
+			CoinManager.instance.EarnedCoin = 7;
 			s = p.Run("tap BtPause", "tap BtReplay", "frames 2", "show");
 			Assert.Contains("UI/GameStart", s);
 			Assert.Equal(7, ObscuredPrefs.GetInt("STAMINA", 8));
+			Assert.Equal(7, ObscuredPrefs.GetInt("Coin", 0));
 		}
 
 		[Fact]

@@ -20,8 +20,8 @@ namespace UnityEngine
 
 		public static string PrefsPath { get; set; } = Environment.GetEnvironmentVariable("UNITY_PREFS") ?? "PlayerPrefs.txt";
 		public static bool quitRequested;
-		public static Vector3 mousePosition { get { return Input.mouse; } set { Input.mouse = value; } }
-		public static Vector3 acceleration { get { return Input.accel; } set { Input.accel = value; } }
+		public static Vector3 mousePosition { set { Input.mouse = value; } }
+		public static Vector3 acceleration { set { Input.accel = value; } }
 		public static void SetKey(KeyCode k, bool held) => Input.SetKey(k, held);
 		public static void SetMouseButton(int button, bool held) => Input.SetMouseButton(button, held);
 
@@ -95,12 +95,11 @@ namespace UnityEngine
 			Time.frameCount++;
 			foreach (MonoBehaviour m in Live()) if (!m.started && Live(m)) { m.started = true; Send(m, "Start", null, false); }
 			foreach (MonoBehaviour m in Live()) if (m.started && Live(m)) Send(m, "Update", null, false);
-			RunCoroutines(false);
+			RunCoroutines();
 			RunInvokes();
 			Physics2D.Simulate(Time.deltaTime);
 			Animator.AdvanceAll(Time.deltaTime);
 			foreach (MonoBehaviour m in Live()) if (m.started && Live(m)) Send(m, "LateUpdate", null, false);
-			RunCoroutines(true);
 			while (pendingDestroy.Count > 0)
 			{
 				Object[] list = pendingDestroy.ToArray();
@@ -178,15 +177,14 @@ namespace UnityEngine
 				g.transform.p?.kids.Remove(g.transform);
 				foreach (GameObject x in all) Kill(x, false);
 			}
-			else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted.");
-			else if (o is Component c)
+			else
 			{
+				Component c = (Component)o;
 				Disable(c);
 				if (c.awoken && c is MonoBehaviour m) Send(m, "OnDestroy", null, false);
 				c.destroyed = true;
 				c.go.comps.Remove(c);
 			}
-			else o.destroyed = true;
 		}
 		static void Disable(Component c)
 		{
@@ -239,13 +237,7 @@ namespace UnityEngine
 		internal static Object Clone(Object o, bool place, Vector3 pos, Quaternion rot)
 		{
 			if (Object.Null(o)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = o as GameObject ?? (o as Component)?.go;
-			if (src == null)
-			{
-				Object copy = (Object)CloneMethod.Invoke(o, null);
-				copy.name = o.name + "(Clone)";
-				return copy;
-			}
+			GameObject src = o as GameObject ?? ((Component)o).go;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject root;
 			defer++;
@@ -261,7 +253,6 @@ namespace UnityEngine
 			finally { if (--defer == 0) Sync(null, false); }
 			return o is GameObject ? root : (Object)map[o];
 		}
-		static readonly MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
 		{
@@ -304,7 +295,7 @@ namespace UnityEngine
 				if (!f.IsPublic || f.IsInitOnly || f.GetValue(o) != null || depth > 6) continue;
 				object v = null;
 				if (t == typeof(string)) v = "";
-				else if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (IsList(t)) v = Activator.CreateInstance(t);
 				else if (t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
 					&& t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null) { v = Activator.CreateInstance(t); Defaults(v, depth + 1); }
@@ -332,7 +323,6 @@ namespace UnityEngine
 			if (v is Object) return v;
 			if (v is Array a)
 			{
-				if (a.Rank != 1) return a.Clone();
 				Array r = Array.CreateInstance(t.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++) r.SetValue(Remap(a.GetValue(i), map), i);
 				return r;

@@ -29,16 +29,6 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	// As in Unity, a nested enumerator: MoveNext keeps the caller waiting while keepWaiting is true.
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
-	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -106,25 +96,24 @@ namespace UnityEngine
 			coroutines.Remove(c);
 		}
 
+		// After a frame's Updates: anything but WaitForSeconds and AsyncOperation waits one frame.
 		static bool Ready(Coroutine c)
 		{
 			switch (c.wait)
 			{
 				case WaitForSeconds _: return Time.t >= c.until - 1e-6;
 				case AsyncOperation a: return a.isDone;
-				case Coroutine k: return k.done;
-				case WaitForEndOfFrame _: return false;
-				default: return c.frame != Time.frameCount;
+				default: return true;
 			}
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (c.done) continue;
 				if (Object.Null(c.owner)) { c.done = true; coroutines.Remove(c); continue; }
-				if (endOfFrame ? c.wait is WaitForEndOfFrame : c.frame != Time.frameCount && Ready(c)) Step(c);
+				if (c.frame != Time.frameCount && Ready(c)) Step(c);
 			}
 		}
 

@@ -22,37 +22,27 @@ namespace UnityEngine
 		internal static bool Null(Object o) => ReferenceEquals(o, null) || o.destroyed;
 		public static bool operator ==(Object a, Object b) { bool an = Null(a), bn = Null(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !Null(o);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object o) => Engine.Destroy(o, false);
 		public static void DestroyImmediate(Object o) => Engine.Destroy(o, true);
-		public static void DontDestroyOnLoad(Object o)
-		{
-			GameObject g = o as GameObject ?? (o as Component)?.go;
-			if (g != null) g.transform.root.go.persistent = true;
-		}
+		public static void DontDestroyOnLoad(Object o) => ((GameObject)o).transform.root.go.persistent = true;
 		public static Object Instantiate(Object o) => Engine.Clone(o, false, Vector3.zero, Quaternion.identity);
-		public static Object Instantiate(Object o, Vector3 pos, Quaternion rot) => Engine.Clone(o, true, pos, rot);
 		public static T Instantiate<T>(T o) where T : Object => (T)Engine.Clone(o, false, Vector3.zero, Quaternion.identity);
 		public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Engine.Clone(o, true, pos, rot);
 
-		public static Object[] FindObjectsOfType(Type t)
+		// Components of active objects.
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<Object> r = new List<Object>();
+			List<T> r = new List<T>();
 			foreach (GameObject g in Engine.objects)
-			{
-				if (!g.activeInHierarchy) continue;
-				if (t.IsInstanceOfType(g)) r.Add(g);
-				foreach (Component c in g.comps) if (t.IsInstanceOfType(c)) r.Add(c);
-			}
+				if (g.activeInHierarchy)
+					foreach (Component c in g.comps) if (c is T t) r.Add(t);
 			return r.ToArray();
 		}
-		public static Object FindObjectOfType(Type t) { Object[] a = FindObjectsOfType(t); return a.Length > 0 ? a[0] : null; }
-		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+		public static T FindObjectOfType<T>() where T : Object { T[] a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
 	}
 
 	public sealed class GameObject : Object
@@ -60,8 +50,7 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool m_active = true, persistent, asset;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			Transform t = new Transform();
@@ -69,11 +58,9 @@ namespace UnityEngine
 			comps.Add(t);
 			Engine.objects.Add(this);
 			if (Engine.defer > 0) Engine.deferred.Add(this);
-			foreach (Type c in components) AddComponent(c);
 		}
 
 		public Transform transform => (Transform)comps[0];
-		public GameObject gameObject => this;
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 		public bool activeSelf => m_active;
@@ -90,17 +77,7 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject g in Engine.objects)
-			{
-				if (!g.activeInHierarchy) continue;
-				if (g.name == name) return g;
-				int i = name.IndexOf('/');
-				if (i > 0 && g.transform.p == null && g.name == name.Substring(0, i))
-				{
-					Transform t = g.transform.Find(name.Substring(i + 1));
-					if (t != null && t.go.activeInHierarchy) return t.go;
-				}
-			}
+			foreach (GameObject g in Engine.objects) if (g.activeInHierarchy && g.name == name) return g;
 			return null;
 		}
 
@@ -115,7 +92,6 @@ namespace UnityEngine
 		}
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-		public Component GetComponent(Type type) { foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { foreach (Component c in comps) if (c is T t) return t; return default(T); }
 		public T[] GetComponents<T>() { List<T> r = new List<T>(); foreach (Component c in comps) if (c is T t) r.Add(t); return r.ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -128,8 +104,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
@@ -147,14 +121,10 @@ namespace UnityEngine
 
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public Component GetComponent(Type type) => go.GetComponent(type);
+		public string tag => go.tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component

@@ -19,15 +19,10 @@ namespace UnityEngine
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 	}
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-	}
+	// The languages the game tells apart; any other one set in UNITY_LANGUAGE reads as English, which the game falls back to.
+	public enum SystemLanguage { English, Japanese, Vietnamese }
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Application
 	{
@@ -72,21 +67,17 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type type)
 		{
 			Object o = null;
 			if (Engine.prefabs.TryGetValue(path, out GameObject g) && !Object.Null(g)) o = g;
 			else if (cache.TryGetValue(path, out Object c)) o = c;
 			else
-				foreach (string ext in new[] { ".txt", ".json", ".bytes", ".xml", ".csv" })
-				{
-					string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-					if (!File.Exists(f)) continue;
-					byte[] b = File.ReadAllBytes(f);
-					o = cache[path] = new TextAsset { name = Path.GetFileName(path), text = Encoding.UTF8.GetString(b).TrimStart('\uFEFF') };
-					break;
-				}
+			{
+				// The game's text resources are all .json files.
+				string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+				if (File.Exists(f)) o = cache[path] = new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(f) };
+			}
 			return type.IsInstanceOfType(o) ? o : null;
 		}
 	}
@@ -109,7 +100,6 @@ namespace UnityEngine
 				if (p.Length != 3) continue;
 				string k = Unescape(p[1]), v = Unescape(p[2]);
 				if (p[0] == "i" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) values[k] = i;
-				else if (p[0] == "f" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) values[k] = f;
 				else if (p[0] == "s") values[k] = v;
 			}
 		}
@@ -118,8 +108,8 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Values)
 			{
-				string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+				string kind = kv.Value is int ? "i" : "s";
+				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			string dir = Path.GetDirectoryName(Path.GetFullPath(loadedFrom));
@@ -141,13 +131,9 @@ namespace UnityEngine
 		static void Set(string key, object value) { Values[key] = value; Save(); }
 
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 		Quaternion lr = Quaternion.identity;
 
 		public Transform parent { get { return p; } set { SetParent(value, true); } }
-		public void SetParent(Transform parent) => SetParent(parent, true);
 		public void SetParent(Transform np, bool worldPositionStays)
 		{
 			if (ReferenceEquals(np, p)) return;
@@ -39,16 +38,6 @@ namespace UnityEngine
 		public int childCount => kids.Count;
 		public Transform GetChild(int i) => kids[i];
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (string n in path.Split('/'))
-			{
-				t = t.kids.Find(k => k.go.name == n);
-				if (t == null) return null;
-			}
-			return t;
-		}
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
@@ -67,8 +56,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 v)
 		{

@@ -8,15 +8,12 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string name;
-		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool loop { get; internal set; }
 		public bool IsName(string name) { return name == this.name || name == "Base Layer." + this.name; }
 	}
 
 	public class Animator : Behaviour
 	{
-		class State { public string name, next; public float length; public bool loop; public List<Ev> events = new List<Ev>(); }
+		class State { public string next; public float length; public bool loop; public List<Ev> events = new List<Ev>(); }
 		class Ev { public float time; public string function; public object arg; }
 		class Transition { public string from, to, param; public bool value; }
 		class Table { public Dictionary<string, State> states = new Dictionary<string, State>(); public string first; public List<Transition> transitions = new List<Transition>(); }
@@ -37,7 +34,7 @@ namespace UnityEngine
 		// Host API: register a state (the first one is the default), an event of a state's clip, a bool transition.
 		public void AddState(string name, float length, bool loop = false, string next = null)
 		{
-			Tab.states[name] = new State { name = name, length = length, loop = loop, next = next };
+			Tab.states[name] = new State { length = length, loop = loop, next = next };
 			if (Tab.first == null) Tab.first = name;
 		}
 
@@ -101,9 +98,7 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			Live();
-			State s = Get(cur);
-			float len = s != null ? s.length : 0;
-			return new AnimatorStateInfo { name = cur, length = len, loop = s != null && s.loop, normalizedTime = len > 0 ? t / len : 1 };
+			return new AnimatorStateInfo { name = cur };
 		}
 
 		void Fire(Ev e)
@@ -161,7 +156,7 @@ namespace UnityEngine
 			foreach (Transition tr in table.transitions)
 			{
 				float val;
-				if ((tr.from == null || tr.from == cur) && tr.to != cur && prm.TryGetValue(tr.param, out val) && (val != 0) == tr.value)
+				if (tr.from == cur && tr.to != cur && prm.TryGetValue(tr.param, out val) && (val != 0) == tr.value)
 				{
 					Enter(tr.to, 0);
 					return;

@@ -5,7 +5,7 @@ namespace UnityEngine
 	{
 		public int samples { get; private set; }
 		public int frequency { get; private set; }
-		public float length { get { return frequency > 0 ? (float)samples / frequency : 0; } }
+		public float length { get { return (float)samples / frequency; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{

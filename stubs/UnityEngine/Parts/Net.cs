@@ -1,12 +1,12 @@
-// Stand-in for UnityEngine.WWW / WWWForm (real HTTP, except the game's own server hosts, answered by the GameServer stand-in)
-// and AndroidJavaClass / AndroidJavaObject (the device: a plain object whose calls answer nothing, or the machine's id).
+// Stand-in for UnityEngine.WWW / WWWForm (the game posts forms only to its own server hosts, answered at once by the GameServer
+// stand-in; any other host cannot be reached) and AndroidJavaClass / AndroidJavaObject (the device: a plain object whose calls
+// answer nothing, or the machine's id).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -17,46 +17,20 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(); }
 	}
 
-	public class WWW : CustomYieldInstruction
+	// Answered at once: as a nested enumerator that is already done, a coroutine that yields it goes on in the same frame.
+	public class WWW : IEnumerator
 	{
-		static readonly HttpClient client = new HttpClient();
-		volatile bool done;
-		byte[] data;
-		string err;
-
-		public string url { get; private set; }
-		public bool isDone { get { return done; } }
-		public string error { get { return done ? err : null; } }
-		public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public override bool keepWaiting { get { return !done; } }
-
-		public WWW(string url) : this(url, null) { }
+		public string error { get; }
+		public string text { get; } = "";
+		public object Current => null;
+		public bool MoveNext() => false;
+		public void Reset() { }
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
-			Uri uri;
-			string host = Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.Host : "";
-			if (host == "game-server.example" || host == "iap-server.example")
-			{
-				string answer = GameServer.StandIn.Answer(url, form != null ? new Dictionary<string, string>(form.fields) : new Dictionary<string, string>());
-				if (answer == null) err = "Cannot connect to destination host";
-				else data = Encoding.UTF8.GetBytes(answer);
-				done = true;
-				return;
-			}
-			Task.Run(async () =>
-			{
-				try
-				{
-					HttpResponseMessage r = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
-					data = await r.Content.ReadAsByteArrayAsync();
-					if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
-				}
-				catch (Exception e) { err = e.Message; }
-				done = true;
-			});
+			string answer = GameServer.StandIn.Answer(url, form.fields);
+			if (answer == null) error = "Cannot connect to destination host";
+			else text = answer;
 		}
 	}
 

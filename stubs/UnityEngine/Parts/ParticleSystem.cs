@@ -13,7 +13,7 @@ namespace UnityEngine
 		long seen;
 		static long tick = 2;
 
-		public float time { get { return t; } set { t = value; } }
+		public float time { set { t = value; } }
 
 		ParticleSystem[] Tree(bool withChildren)
 		{

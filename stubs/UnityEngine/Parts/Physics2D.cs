@@ -6,13 +6,13 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Force }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
 		public bool isKinematic;
-		public float gravityScale = 1, mass = 1;
+		public float gravityScale = 1;
 
 		public Vector2 position
 		{
@@ -20,10 +20,10 @@ namespace UnityEngine
 			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		}
 
-		// A Force acts for one fixed step (0.02 s), as in Unity.
+		// A Force acts for one fixed step (0.02 s) on the mass of 1, as in Unity.
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
-			if (!isKinematic) velocity += force * ((mode == ForceMode2D.Force ? 0.02f : 1f) / mass);
+			if (!isKinematic) velocity += force * 0.02f;
 		}
 	}
 
@@ -77,16 +77,12 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Rigidbody2D rigidbody { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform
 		{
@@ -126,8 +122,6 @@ namespace UnityEngine
 		{
 			ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
 		static List<Entry> Colliders()
 		{
@@ -202,7 +196,7 @@ namespace UnityEngine
 		// To the collider's object and, for a child collider, to the object holding its Rigidbody2D.
 		static void Deliver(Entry self, Entry other, bool trigger, string phase)
 		{
-			object arg = trigger ? (object)other.c : new Collision2D { collider = other.c, rigidbody = other.rb, otherCollider = self.c };
+			object arg = trigger ? (object)other.c : new Collision2D { collider = other.c, rigidbody = other.rb };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
 			GameObject go = self.c.gameObject;
 			if (go != null && go.activeInHierarchy) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
@@ -224,7 +218,7 @@ namespace UnityEngine
 					float[] lo = { float.MaxValue, float.MaxValue, float.MaxValue }, hi = { float.MinValue, float.MinValue, float.MinValue };
 					for (int k = 0; k < 8; k++)
 					{
-						Vector3 p = c.transform.TransformPoint(c.center + Vector3.Scale(c.size, new Vector3((k & 1) - 0.5f, (k >> 1 & 1) - 0.5f, (k >> 2) - 0.5f)));
+						Vector3 p = c.transform.TransformPoint(new Vector3((k & 1) - 0.5f, (k >> 1 & 1) - 0.5f, (k >> 2) - 0.5f));
 						float[] v = { p.x, p.y, p.z };
 						for (int i = 0; i < 3; i++) { lo[i] = Math.Min(lo[i], v[i]); hi[i] = Math.Max(hi[i], v[i]); }
 					}
@@ -265,7 +259,7 @@ namespace UnityEngine
 				if (!Slab(origin.x, dx, e.x - e.hx, e.x + e.hx, ref t0, ref t1) || !Slab(origin.y, dy, e.y - e.hy, e.y + e.hy, ref t0, ref t1)) continue;
 				if (t0 > bestT || (best.collider != null && t0 == bestT)) continue;
 				bestT = t0;
-				best = new RaycastHit2D { collider = e.c, distance = t0, point = new Vector2(origin.x + dx * t0, origin.y + dy * t0) };
+				best = new RaycastHit2D { collider = e.c };
 			}
 			return best;
 		}
@@ -285,11 +279,8 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = new Vector3(1, 1, 1);
-	}
+	// The unit box of its transform.
+	public class BoxCollider : Collider { }
 
 	// 3-D body: marks the colliders that exchange collision messages; not moved (no 3-D dynamics).
 	public class Rigidbody : Component { }

@@ -11,15 +11,10 @@ namespace UnityEngine
 	{
 		Material material_;
 		bool own;
-		public bool enabled = true;
 		public int sortingOrder;
-		public Material sharedMaterial { get { return material_ ?? (material_ = new Material(null)); } set { material_ = value; own = false; } }
+		public Material sharedMaterial { get { return material_ ?? (material_ = new Material(null)); } }
 		// As Unity: the first use gives the renderer its own copy of the shared material.
-		public Material material
-		{
-			get { if (!own) { material_ = new Material(sharedMaterial); own = true; } return material_; }
-			set { material_ = value; own = true; }
-		}
+		public Material material { get { if (!own) { material_ = new Material(sharedMaterial); own = true; } return material_; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -30,26 +25,18 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
+	public class Texture : Object { }
 
+	// Blank: nothing reads its pixels or size.
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot };
-		}
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect }; }
 	}
 
 	public class Light : Behaviour

@@ -3,14 +3,12 @@ namespace UnityEngine.UI
 {
 	public class Graphic : MonoBehaviour
 	{
-		Color color_ = Color.white;
-		public virtual Color color { get { return color_; } set { color_ = value; } }
+		public Color color { get; set; } = Color.white;
 	}
 
 	public class Text : Graphic
 	{
-		string text_ = "";
-		public virtual string text { get { return text_; } set { text_ = value; } }
+		public string text { get; set; } = "";
 	}
 
 	public class Image : Graphic
