@@ -2,6 +2,7 @@
 // Photon stand-in's relay on a free loopback port: lobby, versus stage, a sent enemy, the hearts, the end.
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -68,6 +69,13 @@ namespace Game.Tests
 
 		static int Count(string screen, string path) { return screen.Split('\n').Count(l => l.Contains(path)); }
 
+		// The x of the rightmost hero on a screen (on Lan's: her own; Minh's copy stays at -3).
+		static float RightHeroX(string screen)
+		{
+			return screen.Split('\n').Where(l => l.Contains("HeroMulti(Clone): Player at "))
+				.Select(l => float.Parse(l.Substring(l.IndexOf(" at ") + 4).Split(',')[0], CultureInfo.InvariantCulture)).DefaultIfEmpty(float.MinValue).Max();
+		}
+
 		[Fact]
 		public void TwoCopiesPlayAMatchFromTheLobbyToTheEnd()
 		{
@@ -95,6 +103,15 @@ namespace Game.Tests
 				bool icon = false, chat = false, warning = false, bat = false;
 				Both(a, b, "sent enemy", (x, y) => (icon |= x.Contains("SentEnemies/BugIcon(Clone): sprite bat")) & (chat |= x.Contains("OpponentChat/Text: label"))
 					& (warning |= y.Contains("Warning: label \"WARNING!\"")) & (bat |= y.Contains("Enemy/BAT: enemy at")));
+
+				// Lan stands at x 3, between two columns of a row of bullets (2.6 and 3.8), so rows would miss her and the waves,
+				// which fell both heroes at about the same time, would end the match, at times on both sides (no victory then).
+				// She steps right, under the column at 3.8.
+				Both(a, b, "Lan under a column", (x, y) => {
+					if (RightHeroX(y) >= 3.5f) return true;
+					b.Send("keydown RightArrow", "frames 2", "keyup RightArrow");
+					return false;
+				});
 
 				// Rows of bullets sent by Minh hit Lan: each side shows the other's hearts as they fall; one falls, the other wins.
 				bool followed = false;
