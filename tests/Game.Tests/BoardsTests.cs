@@ -9,17 +9,6 @@ namespace Game.Tests
 {
 	public class BoardsTests
 	{
-		// A returning player with these saved ints (key, value, ...), on the world map.
-		static Play Map(params object[] kv)
-		{
-			var p = new Play();
-			PlayerPrefs.SetInt("firsttime", 1); PlayerPrefs.SetInt("MapTut", 1); PlayerPrefs.SetInt("TutDetail", 1);
-			for (int i = 0; i < kv.Length; i += 2)
-				if (kv[i + 1] is int n) PlayerPrefs.SetInt((string)kv[i], n); else PlayerPrefs.SetString((string)kv[i], (string)kv[i + 1]);
-			p.Run("wait 3", "tap BtStart", "wait 2");
-			return p;
-		}
-
 		// Plays stage 1-1, shoots one enemy down and wins; returns what the screen showed after the kill and on the result.
 		static string Win(Play p)
 		{
@@ -31,7 +20,7 @@ namespace Game.Tests
 		[Fact]
 		public void SpinPaysItsPrizeIntoTheWalletOncePerDay()
 		{
-			var p = Map();
+			var p = Play.OnMap();
 			var shown = p.Run("tap BtGacha", "wait 1", "tap BtStart", "wait 10", "show");
 			Assert.Equal(9, Regex.Matches(shown, "DailySpin/Content1/[A-Z_0-9]+: sprite gift_").Count);
 			var prize = Regex.Match(shown, "Result: label \"(Coins|Gem) \\+ ([0-9,]+)").Groups;
@@ -44,7 +33,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayFulfilsMissionsAndAchievementsEachClaimPaysOnce()
 		{
-			var p = Map("TotalKill", 99, "MissionStatusKILL", 1, "MissionCountKILL", 49, "MissionStatusWIN", 1, "MissionCountWIN", 2);
+			var p = Play.OnMap("TotalKill", 99, "MissionStatusKILL", 1, "MissionCountKILL", 49, "MissionStatusWIN", 1, "MissionCountWIN", 2);
 			var shown = Win(p);
 			Assert.Contains("Popup/Text: label \"\"Bug Destroyer\"\\nAccomplished!\"", shown);
 			Assert.Contains("Popup/Text: label \"\"Three Victories\"\\nAccomplished!\"", shown);
@@ -65,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementTiersByLoginDaysAndTheLastTierCompletes()
 		{
-			var p = Map("logday", 2, "lastLog", Constant.DtToString(DateTime.Now.AddDays(-1)), "AchiLevelSCORE", 2, "TotalScore", 60000);
+			var p = Play.OnMap("logday", 2, "lastLog", Constant.DtToString(DateTime.Now.AddDays(-1)), "AchiLevelSCORE", 2, "TotalScore", 60000);
 			var shown = p.Run("tap BtAchievement", "wait 1", "show");
 			Assert.Contains("LOGIN/ProgressTxt: label \"3/3\"", shown);
 			Assert.Contains("SCORE/Reward: label \"20\"", shown);
@@ -79,7 +68,7 @@ namespace Game.Tests
 		[Fact]
 		public void WinShowsHighScoreOnLevelScreenAndServerBoard()
 		{
-			var p = Map();
+			var p = Play.OnMap();
 			File.WriteAllText(Path.Combine(p.Folder, "GameServerData.json"), "{\"rival\":{\"user_name\":\"Lan\",\"stages\":{\"1.1\":{\"high_score\":99999}}}}");
 			Win(p);
 			p.Run("wait 6");
@@ -96,7 +85,7 @@ namespace Game.Tests
 		[Fact]
 		public void FriendsBoardRanksFacebookFriendsByStars()
 		{
-			var shown = Map("auto_login", 1, "Stars0_1", 3, "Stars0_2", 2).Run("tap BtHighScore", "wait 1", "show");
+			var shown = Play.OnMap("auto_login", 1, "Stars0_1", 3, "Stars0_2", 2).Run("tap BtHighScore", "wait 1", "show");
 			Assert.Contains("Grid/079/Rank: label \"1.\"", shown);
 			Assert.Contains("Grid/079/Name: label \"Lan\"", shown);
 			Assert.Contains("Grid/093/Rank: label \"2.\"", shown);
@@ -107,7 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void ExchangeTakes100GemsFor50000CoinsAndRefusesWithout()
 		{
-			var p = Map("Crystal", 150);
+			var p = Play.OnMap("Crystal", 150);
 			var shown = p.Run("tap BtExchange", "tap AskCoinExchange/BtOk", "wait 3", "show");
 			Assert.Contains("Coins/Coin: label \"50,000\"", shown);
 			Assert.Contains("Coins/Gem: label \"50\"", shown);
@@ -120,11 +109,11 @@ namespace Game.Tests
 		[Fact]
 		public void OffersShowOnlyPacksNotBought()
 		{
-			Assert.Contains("SmartVoucher/FirstPack/Text", Map("Level0_6", 1).Run("show"));
-			var shown = Map("Level0_6", 1, "Level1_8", 1, "first_pack", 1).Run("show");
+			Assert.Contains("SmartVoucher/FirstPack/Text", Play.OnMap("Level0_6", 1).Run("show"));
+			var shown = Play.OnMap("Level0_6", 1, "Level1_8", 1, "first_pack", 1).Run("show");
 			Assert.Matches("SmartVoucher/(Special|Crazy)Pack/Text", shown);
 			Assert.DoesNotContain("FirstPack", shown);
-			Assert.DoesNotContain("SmartVoucher/", Map("Level0_6", 1, "Level1_8", 1, "first_pack", 1, "crazy_pack", 1).Run("show"));
+			Assert.DoesNotContain("SmartVoucher/", Play.OnMap("Level0_6", 1, "Level1_8", 1, "first_pack", 1, "crazy_pack", 1).Run("show"));
 		}
 	}
 }

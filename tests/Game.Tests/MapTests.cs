@@ -8,24 +8,6 @@ namespace Game.Tests
 {
 	public class MapTests
 	{
-		// A returning player (tutorials done) with these saved values (key, value, ...), on the world map.
-		static Play Map(params object[] prefs)
-		{
-			var p = new Play();
-			Save("firsttime", 1, "MapTut", 1, "TutDetail", 1);
-			Save(prefs);
-			p.Run("wait 3", "tap BtStart", "wait 2");
-			return p;
-		}
-
-		static void Save(params object[] kv)
-		{
-			for (int i = 0; i < kv.Length; i += 2) {
-				if (kv[i + 1] is int n) PlayerPrefs.SetInt((string)kv[i], n);
-				else PlayerPrefs.SetString((string)kv[i], (string)kv[i + 1]);
-			}
-		}
-
 		static string Music() { return SoundManager.Instance.name + " " + SoundManager.Instance.GetComponent<AudioSource>().clip.name; }
 
 		[Fact]
@@ -35,7 +17,7 @@ namespace Game.Tests
 			p.Run("wait 3", "tap BtStart", "wait 2");
 			Assert.Equal("Tut", LoadingController.targetScene);
 			p = new Play();
-			Save("firsttime", 1, "MapTut", 1);
+			Play.Save("firsttime", 1, "MapTut", 1);
 			Assert.Contains("Loading/Tip", p.Run("wait 3", "tap BtStart", "wait 0.7", "show"));
 			var shown = p.Run("wait 1.3", "show");
 			Assert.StartsWith("scene MapSelect", shown);
@@ -50,7 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void MapTutorialThenWorldsUnlockByStarsAndSwipe()
 		{
-			var p = Map("MapTut", 0, "Stars0_1", 3, "Stars0_2", 3, "Stars0_3", 3, "Stars0_4", 3, "Stars0_8", 3);
+			var p = Play.OnMap("MapTut", 0, "Stars0_1", 3, "Stars0_2", 3, "Stars0_3", 3, "Stars0_4", 3, "Stars0_8", 3);
 			Assert.Contains("TutorialMap/Box/Text: label \"Welcome", p.Run("show"));
 			var shown = p.Run("tap TutorialMap", "tap TutorialMap", "tap TutorialMap", "wait 1", "show");
 			Assert.Equal(1, PlayerPrefs.GetInt("MapTut"));
@@ -74,7 +56,7 @@ namespace Game.Tests
 		[Fact]
 		public void StageInfoShowsStarsMissionsAndRecords()
 		{
-			var p = Map("TutDetail", 0, "Level0_2", 1, "Stars0_2", 2, "HighScore0_2", 12345, "HighestCombo0_2", 17, "TimeClear0_2", 75, "FirstReward0_2", 1);
+			var p = Play.OnMap("TutDetail", 0, "Level0_2", 1, "Stars0_2", 2, "HighScore0_2", 12345, "HighestCombo0_2", 17, "TimeClear0_2", 75, "FirstReward0_2", 1);
 			var shown = p.Run("tap World1/Content/BtPlay", "wait 2", "show");
 			Assert.Contains("WorldName: label \"World 01\"", shown);
 			Assert.Contains("TalkDialog/Text: label \"Pick a stage", shown);
@@ -103,7 +85,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlaySpendsStaminaLoadsStageWithItsMusicAndProgressSurvivesRestart()
 		{
-			var p = Map("Level0_2", 1);
+			var p = Play.OnMap("Level0_2", 1);
 			p.Run("tap World1/Content/BtPlay", "wait 2", "tap Level1", "wait 1", "tap BtPlay", "wait 3");
 			Assert.StartsWith("scene Map ", p.Run("show"));
 			Assert.Equal(7, PlayerPrefs.GetInt("STAMINA"));
@@ -118,13 +100,13 @@ namespace Game.Tests
 		[Fact]
 		public void WithoutStaminaPopupOffersGemOrVideo()
 		{
-			var p = Map("STAMINA", 0, "Crystal", 1);
+			var p = Play.OnMap("STAMINA", 0, "Crystal", 1);
 			var shown = p.Run("tap World1/Content/BtPlay", "wait 2", "tap Level1", "wait 1", "tap BtPlay", "show");
 			Assert.Contains("PopupStamina/BtGem/Label: label \"Play for 1 gem\"", shown);
 			Assert.Contains("PopupStamina/BtWatch/Label: label \"Watch a video\"", shown);
 			Assert.StartsWith("scene Map ", p.Run("tap BtGem", "wait 3", "show"));
 			Assert.Equal(0, PlayerPrefs.GetInt("Crystal"));
-			p = Map("STAMINA", 0);
+			p = Play.OnMap("STAMINA", 0);
 			p.Run("tap World1/Content/BtPlay", "wait 2", "tap Level1", "wait 1", "tap BtPlay", "tap BtGem");
 			Assert.StartsWith("scene MapDetail", p.Run("wait 3", "show"));
 			Assert.StartsWith("scene Map ", p.Run("tap BtWatch", "wait 3", "show"));
@@ -134,7 +116,7 @@ namespace Game.Tests
 		[Fact]
 		public void StaminaRefillsOverTimeAndExtraSlotCostsGems()
 		{
-			var p = Map("STAMINA", 2, "StatinaTime", DateTime.Now.AddMinutes(-20).ToString(), "Crystal", 150);
+			var p = Play.OnMap("STAMINA", 2, "StatinaTime", DateTime.Now.AddMinutes(-20).ToString(), "Crystal", 150);
 			var shown = p.Run("show");
 			Assert.Contains("Stamina/Count: label \"4/8\"", shown);
 			Assert.Contains("Stamina/Time: label \"0", shown);
@@ -153,7 +135,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackAndEscapeLeaveScreensThenQuit()
 		{
-			var p = Map();
+			var p = Play.OnMap();
 			Assert.StartsWith("scene MapSelect", p.Run("tap World1/Content/BtPlay", "wait 2", "tap BtBack", "wait 2", "show"));
 			Assert.StartsWith("scene Menu", p.Run("key Escape", "wait 1", "show"));
 			Assert.StartsWith("scene MapSelect", p.Run("wait 2", "tap BtStart", "wait 2", "show"));
@@ -166,7 +148,7 @@ namespace Game.Tests
 		public void AboutPanelAndClearSavedData()
 		{
 			var p = new Play();
-			Save("firsttime", 1, "Coin", 500);
+			Play.Save("firsttime", 1, "Coin", 500);
 			Assert.Contains("About/BtAboutBack", p.Run("wait 3", "tap BtAbout", "wait 1", "show"));
 			Assert.DoesNotContain("About/BtAboutBack", p.Run("tap BtAboutBack", "wait 1", "show"));
 			p.Run("tap BtClear");

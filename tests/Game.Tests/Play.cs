@@ -23,6 +23,25 @@ namespace Game.Tests
 			Game.Boot();
 		}
 
+		// Saves (key, value, ...) pairs: ints and strings.
+		public static void Save(params object[] kv)
+		{
+			for (int i = 0; i < kv.Length; i += 2) {
+				if (kv[i + 1] is int n) PlayerPrefs.SetInt((string)kv[i], n);
+				else PlayerPrefs.SetString((string)kv[i], (string)kv[i + 1]);
+			}
+		}
+
+		// A returning player (tutorials done) with these saved values, on the world map.
+		public static Play OnMap(params object[] prefs)
+		{
+			var p = new Play();
+			Save("firsttime", 1, "MapTut", 1, "TutDetail", 1);
+			Save(prefs);
+			p.Run("wait 3", "tap BtStart", "wait 2");
+			return p;
+		}
+
 		// Runs the commands in order; returns what they print, one line each.
 		public string Run(params string[] lines)
 		{

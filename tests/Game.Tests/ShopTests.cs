@@ -8,18 +8,13 @@ namespace Game.Tests
 {
 	public class ShopTests
 	{
-		static void Save(params object[] kv)
-		{
-			for (int i = 0; i < kv.Length; i += 2) PlayerPrefs.SetInt((string)kv[i], (int)kv[i + 1]);
-		}
-
 		// A player past the map tutorials (and, unless shopTut, the shop's) with these saved values, in the shop opened
 		// from the world map.
 		static Play Shop(bool shopTut, params object[] prefs)
 		{
 			var p = new Play();
-			Save("firsttime", 1, "MapTut", 1, "MapTut1", 1, "IsTutShop", shopTut ? 0 : 1, "IsTutShop1", 1);
-			Save(prefs);
+			Play.Save("firsttime", 1, "MapTut", 1, "MapTut1", 1, "IsTutShop", shopTut ? 0 : 1, "IsTutShop1", 1);
+			Play.Save(prefs);
 			p.Run("wait 3", "tap BtStart", "wait 2", "tap BtShop", "wait 4");
 			return p;
 		}
@@ -161,7 +156,7 @@ namespace Game.Tests
 		public void HeroTutorialAfterAFirstDefeatUpgradesTheDefaultHeroFree()
 		{
 			var p = new Play();
-			Save("firsttime", 1, "MapTut", 1, "MapTut1", 1, "IsTutShop", 1);
+			Play.Save("firsttime", 1, "MapTut", 1, "MapTut1", 1, "IsTutShop", 1);
 			TalkDialogShop.tutUpgrade = true;
 			p.Run("wait 3", "tap BtStart", "wait 2", "tap BtShop", "wait 4");
 			Assert.Contains("Text: label \"Let's make your hero stronger too.\"", p.Run("show"));
@@ -179,7 +174,7 @@ namespace Game.Tests
 		public void OlderUpgradeScreenChoosesUnlocksUpgradesAndFiresThePreview()
 		{
 			var p = new Play();
-			Save("Coin", 1700, "unlockgunICE", 1);
+			Play.Save("Coin", 1700, "unlockgunICE", 1);
 			p.Run("wait 3");
 			Engine.LoadScene("Upgrade");
 			var shown = p.Run("frames 2", "tap IRON", "show");
