@@ -63,6 +63,7 @@ namespace Host
 
 		string Do(string cmd, List<string> a)
 		{
+			if (new[] { "tap", "key", "keydown", "keyup", "touch", "doubletap", "swipe" }.Contains(cmd)) Engine.RunStarts();
 			switch (cmd) {
 			case "wait": Engine.Wait(Num(a, 1)); return "";
 			case "frames": for (int i = (int)Num(a, 1); i > 0; i--) Engine.Frame(); return "";

@@ -86,7 +86,7 @@ namespace Game.Tests
 		public void PlaySpendsStaminaLoadsStageWithItsMusicAndProgressSurvivesRestart()
 		{
 			var p = Play.OnMap("Level0_2", 1);
-			p.Run("tap World1/Content/BtPlay", "wait 2", "tap Level1", "wait 1", "tap BtPlay", "wait 3");
+			Assert.Empty(p.Run("tap World1/Content/BtPlay", "wait 1", "tap Level1", "wait 1", "tap BtPlay", "wait 3"));
 			Assert.StartsWith("scene Map ", p.Run("show"));
 			Assert.Equal(7, PlayerPrefs.GetInt("STAMINA"));
 			Assert.Equal("AudioPlay1(Clone) music_play1", Music());

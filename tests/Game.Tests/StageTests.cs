@@ -138,6 +138,16 @@ namespace Game.Tests
 			// Space fires the special while the gun still has special time.
 			p.Run("key Space");
 			Assert.Equal(2, Hero.SpecialCount);
+			// FIRE's laser, switched on over an enemy, burns it while it stays in the beam.
+			p = Stage(0, 1, true, "FIRE");
+			p.Run("wait 1");
+			var foe = Object.FindObjectOfType<Enemy>();
+			Hero.transform.position += Vector3.right * (foe.transform.position.x - Hero.laser.transform.position.x);
+			for (int i = 0; i < 32; i++) BtSpecial.instance.AddKill();
+			float heart = foe.Heart;
+			p.Run("tap BtSpecial", "frames 10");
+			Assert.True(Hero.laser.activeInHierarchy);
+			Assert.True(foe.Heart < heart);
 		}
 
 		[Fact]

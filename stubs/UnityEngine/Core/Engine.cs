@@ -93,10 +93,11 @@ namespace UnityEngine
 			Time.t += 1.0 / 60 * Time.timeScale;
 			Time.ut += 1.0 / 60;
 			Time.frameCount++;
-			foreach (MonoBehaviour m in Live()) if (!m.started && Live(m)) { m.started = true; Send(m, "Start", null, false); }
+			RunStarts();
 			foreach (MonoBehaviour m in Live()) if (m.started && Live(m)) Send(m, "Update", null, false);
 			RunCoroutines();
 			RunInvokes();
+			RunStarts();
 			Physics2D.Simulate(Time.deltaTime);
 			Animator.AdvanceAll(Time.deltaTime);
 			foreach (MonoBehaviour m in Live()) if (m.started && Live(m)) Send(m, "LateUpdate", null, false);
@@ -115,6 +116,9 @@ namespace UnityEngine
 			if (ready != null) { LoadScene(ready.scene); ready.progress = 1; ready.isDone = true; }
 			else if (pendingLoad != null) LoadScene(pendingLoad);
 		}
+
+		// Start comes before a behaviour's first Update, physics message or input, as in Unity.
+		public static void RunStarts() { foreach (MonoBehaviour m in Live()) if (!m.started && Live(m)) { m.started = true; Send(m, "Start", null, false); } }
 
 		static List<MonoBehaviour> Live()
 		{
