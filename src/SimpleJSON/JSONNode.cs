@@ -1,7 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.Json;
 
 namespace SimpleJSON
 {
@@ -121,105 +121,34 @@ namespace SimpleJSON
 		}
 
 		// Reads JSON text into JSONClass/JSONArray/JSONData nodes; returns null for text with no
-		// object or array (e.g. ""). Values stay text; whitespace outside quotes is dropped.
+		// object or array (e.g. ""). Values stay text: strings unescaped, numbers, true, false and null as written.
 		public static JSONNode Parse(string aJSON)
 		{
-			Stack<JSONNode> stack = new Stack<JSONNode>();
-			JSONNode ctx = null;
-			StringBuilder token = new StringBuilder();
-			string tokenName = "";
-			bool quoteMode = false;
-			bool quoted = false;
-			for (int i = 0; i < aJSON.Length; i++)
-			{
-				char c = aJSON[i];
-				if (quoteMode && c != '"' && c != '\\')
-				{
-					token.Append(c);
-					continue;
-				}
-				switch (c)
-				{
-				case '{':
-				case '[':
-					JSONNode node = c == '{' ? (JSONNode)new JSONClass() : new JSONArray();
-					if (ctx != null)
-						AddTo(ctx, tokenName, node);
-					stack.Push(node);
-					ctx = node;
-					tokenName = "";
-					token.Length = 0;
-					quoted = false;
-					break;
-				case '}':
-				case ']':
-					if (stack.Count == 0)
-						throw new Exception("JSON Parse: Too many closing brackets");
-					stack.Pop();
-					if (token.Length > 0 || quoted)
-						AddTo(ctx, tokenName, new JSONData(token.ToString()));
-					tokenName = "";
-					token.Length = 0;
-					quoted = false;
-					if (stack.Count > 0)
-						ctx = stack.Peek();
-					break;
-				case ':':
-					tokenName = token.ToString();
-					token.Length = 0;
-					quoted = false;
-					break;
-				case '"':
-					quoteMode = !quoteMode;
-					quoted = true;
-					break;
-				case ',':
-					if (token.Length > 0 || quoted)
-						AddTo(ctx, tokenName, new JSONData(token.ToString()));
-					tokenName = "";
-					token.Length = 0;
-					quoted = false;
-					break;
-				case '\\':
-					i++;
-					if (quoteMode && i < aJSON.Length)
-					{
-						switch (aJSON[i])
-						{
-						case 't': token.Append('\t'); break;
-						case 'r': token.Append('\r'); break;
-						case 'n': token.Append('\n'); break;
-						case 'b': token.Append('\b'); break;
-						case 'f': token.Append('\f'); break;
-						case 'u':
-							token.Append((char)int.Parse(aJSON.Substring(i + 1, 4), NumberStyles.AllowHexSpecifier));
-							i += 4;
-							break;
-						default: token.Append(aJSON[i]); break;
-						}
-					}
-					break;
-				case ' ':
-				case '\t':
-				case '\r':
-				case '\n':
-					break;
-				default:
-					token.Append(c);
-					break;
-				}
-			}
-			if (quoteMode)
-				throw new Exception("JSON Parse: Quotation marks seems to be messed up.");
-			return ctx;
+			if (string.IsNullOrWhiteSpace(aJSON))
+				return null;
+			using (JsonDocument doc = JsonDocument.Parse(aJSON))
+				return doc.RootElement.ValueKind is JsonValueKind.Object or JsonValueKind.Array ? Build(doc.RootElement) : null;
 		}
 
-		private static void AddTo(JSONNode ctx, string aName, JSONNode aItem)
+		private static JSONNode Build(JsonElement aElement)
 		{
-			if (ctx is JSONArray)
-				ctx.Add(null, aItem);
-			else if (aName != "")
-				ctx.Add(aName, aItem);
+			switch (aElement.ValueKind)
+			{
+			case JsonValueKind.Object:
+				JSONNode ctx = new JSONClass();
+				foreach (JsonProperty p in aElement.EnumerateObject())
+					ctx.Add(p.Name, Build(p.Value));
+				return ctx;
+			case JsonValueKind.Array:
+				JSONNode list = new JSONArray();
+				foreach (JsonElement item in aElement.EnumerateArray())
+					list.Add(null, Build(item));
+				return list;
+			case JsonValueKind.String:
+				return new JSONData(aElement.GetString());
+			default:
+				return new JSONData(aElement.GetRawText());
+			}
 		}
 	}
 }
