@@ -193,6 +193,14 @@ namespace Game.Tests
 			Assert.Equal((int)GunData.TYPE.ICE, PlayerPrefs.GetInt("GunIndex"));
 			Assert.Equal(1, PlayerPrefs.GetInt("upgradeLUCK"));
 			Assert.Contains("Wallet/Coins: label \"0\"", shown);
+			// Nine more upgrades (200 + 200 a count each) reach the tenth, where Max replaces Upgrade.
+			CoinManager.instance.TotalCoin = 10800;
+			p.Run("tap TabWeapon", "tap ICE");
+			for (int i = 1; i < 10; i++) Assert.Empty(p.Run("tap GunDetail/BtUpgrade"));
+			shown = p.Run("wait 1", "show");
+			Assert.Equal(10, PlayerPrefs.GetInt("UpgradeTimeICE"));
+			Assert.Contains("GunDetail/Max: sprite bt_max", shown);
+			Assert.Equal(0, PlayerPrefs.GetInt("Coin"));
 
 			shown = p.Run("tap TabWeapon", "tap FIRE", "wait 0.7", "show");
 			Assert.Contains("GunDetail/BtUnlock", shown);
