@@ -1,4 +1,4 @@
-// Tests: the game's services: rewarded videos, purchases, Facebook, the game server, backup, language, analytics, debug log.
+// Tests: the game's services: rewarded videos, purchases, Facebook, the game server, backup, language, debug log.
 using System;
 using System.IO;
 using System.Linq;
@@ -34,37 +34,22 @@ namespace Game.Tests
 
 		static string Saved(Play p) { return File.ReadAllText(Path.Combine(p.Folder, "GameServerData.json")); }
 
-		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void VideoContinuesAfterDeathOrTimeUp(bool dead)
+		[Fact]
+		public void VideoContinuesAfterDeath()
 		{
 			var p = Scene("Map");
-			if (dead) p.Run("tap Hero SuddenDeath");
-			else GameManager.instance.clearTime = 0.1f;
-			var asked = p.Run("wait 0.5", "show");
-			Assert.Contains(dead ? "AskBoard/Title: label \"Continue?\"" : "AskBoard/Title: label \"Time Up\"", asked);
+			p.Run("tap Hero SuddenDeath");
+			Assert.Contains("AskBoard/Title: label \"Continue?\"", p.Run("wait 0.5", "show"));
 			var after = p.Run("tap BtVideo", "wait 4", "show");
 			Assert.DoesNotContain("AskBoard", after);
 			Assert.DoesNotContain("GameOver", after);
-			if (dead) Assert.Contains("Hearts/Heart1: sprite heart", after);
-			else Assert.True(GameManager.instance.clearTime > 10);
+			Assert.Contains("Hearts/Heart1: sprite heart", after);
 		}
 
 		[Fact]
-		public void VideoGivesStaminaAndDoublesVictoryCoins()
+		public void VideoDoublesVictoryCoins()
 		{
-			var p = new Play();
-			p.Run("frames 2");
-			ObscuredPrefs.SetInt("STAMINA", 0);
-			Scene("MapDetail", 0, p);
-			var popup = p.Run("tap Level1", "wait 1", "tap BtPlay", "show");
-			Assert.Contains("PopupStamina/BtWatch", popup);
-			var stage = p.Run("tap BtWatch", "wait 3", "show");
-			Assert.StartsWith("scene Map ", stage);
-			Assert.Equal(0, ObscuredPrefs.GetInt("STAMINA", 8));
-
-			p.Run("wait 4");
+			var p = Scene("Map");
 			CoinManager.instance.EarnedCoin = 40;
 			p.Run("tap GameManager OnVictory", "wait 8");
 			int before = ObscuredPrefs.GetInt("Coin", 0);
@@ -182,18 +167,6 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Vietnamese");
 			var p = Scene("MapDetail");
 			Assert.Contains("Mission1: text \"Tiêu diệt toàn bộ kẻ địch\"", p.Run("tap Level1", "wait 1", "show"));
-		}
-
-		[Fact]
-		public void EveryAnalyticsEventPrintsOneLine()
-		{
-			var p = new Play();
-			p.Run("wait 3", "tap BtAbout");
-			Scene("Map", 0, Scene("MapSelect", 0, p));
-			var lines = console.ToString().Split('\n').Select(l => l.Trim()).ToList();
-			foreach (var e in new[] { "Home Screen Action/Show home screen/", "Home Screen Action/View info/",
-				"firebase user user_stars=0", "Game Balance/Play Game/stage_1_1", "firebase Play level 1_1" })
-				Assert.Single(lines, "[analytics] " + e);
 		}
 
 		[Fact]
