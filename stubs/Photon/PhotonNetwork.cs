@@ -263,6 +263,20 @@ public static class PhotonNetwork
 		Application.LoadLevel(levelName);
 	}
 
+	// As PUN's OnSerialize for an observed Transform: the owner sends its views' position and rotation about ten times a second.
+	internal static void SendObserved()
+	{
+		if (!inRoom || Time.frameCount % 6 != 0) return;
+		foreach (var v in Object.FindObjectsOfType<PhotonView>())
+		{
+			var t = v.observed as Transform;
+			if (t == null || !v.isMine) continue;
+			Vector3 p = t.position;
+			Quaternion r = t.rotation;
+			Op("send", new JsonObject { ["to"] = "others", ["body"] = new JsonObject { ["k"] = "sync", ["view"] = v.viewID, ["pos"] = new JsonArray(p.x, p.y, p.z), ["rot"] = new JsonArray(r.x, r.y, r.z, r.w) } });
+		}
+	}
+
 	internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
 	{
 		if (!inRoom) { Debug.LogWarning("RPCs can only be sent and received by clients in a room! (" + methodName + ")"); return; }
@@ -440,6 +454,15 @@ public static class PhotonNetwork
 					{
 						case "rpc": ExecuteRpc(body, from); break;
 						case "inst": Spawn(body, from); break;
+						case "sync":
+							var synced = Object.FindObjectsOfType<PhotonView>().FirstOrDefault(v => v.viewID == (int)body["view"]);
+							var st = synced != null ? synced.observed as Transform : null;
+							if (st == null) break;
+							var sp = body["pos"].AsArray();
+							var sr = body["rot"].AsArray();
+							st.position = new Vector3((float)sp[0], (float)sp[1], (float)sp[2]);
+							st.rotation = new Quaternion((float)sr[0], (float)sr[1], (float)sr[2], (float)sr[3]);
+							break;
 						case "destroy":
 							var ids = body["views"].AsArray().Select(i => (int)i).ToList();
 							foreach (var e in instantiated.Where(e => e.Key != null && e.Key.GetComponentsInChildren<PhotonView>(true).Any(v => ids.Contains(v.viewID))).ToList())
@@ -461,5 +484,5 @@ public static class PhotonNetwork
 
 class PhotonHandler : MonoBehaviour
 {
-	void Update() { PhotonNetwork.Dispatch(); }
+	void Update() { PhotonNetwork.Dispatch(); PhotonNetwork.SendObserved(); }
 }

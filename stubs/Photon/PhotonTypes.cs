@@ -12,6 +12,8 @@ public class PunRPC : Attribute { }
 public class PhotonView : Photon.MonoBehaviour
 {
 	public int viewIdField;
+	// The component whose state the owner sends to the others (a Transform: position and rotation).
+	public Component observed;
 	public int viewID { get { return viewIdField; } set { viewIdField = value; } }
 	public int ownerId { get { return viewIdField / PhotonNetwork.MAX_VIEW_IDS; } }
 	public bool isSceneView { get { return ownerId == 0; } }

@@ -69,7 +69,7 @@ namespace Game.Tests
 
 		static int Count(string screen, string path) { return screen.Split('\n').Count(l => l.Contains(path)); }
 
-		// The x of the rightmost hero on a screen (on Lan's: her own; Minh's copy stays at -3).
+		// The x of the rightmost hero on a screen: Lan's (Minh's stays at -3).
 		static float RightHeroX(string screen)
 		{
 			return screen.Split('\n').Where(l => l.Contains("HeroMulti(Clone): Player at "))
@@ -112,6 +112,8 @@ namespace Game.Tests
 					b.Send("keydown RightArrow", "frames 2", "keyup RightArrow");
 					return false;
 				});
+				// Minh's screen follows her: the owner of a hero sends its transform about ten times a second.
+				Both(a, b, "Lan's step on Minh's screen", (x, y) => RightHeroX(x) >= 3.5f && Math.Abs(RightHeroX(x) - RightHeroX(y)) < .4f);
 
 				// Rows of bullets sent by Minh hit Lan: each side shows the other's hearts as they fall; one falls, the other wins.
 				bool followed = false;
