@@ -4,9 +4,7 @@ public class FrezeeBullet : PlayerBullet {
 
     void Start()
     {
-        // The shop preview fires these with no hero in the scene.
-        if (PlayerController.instance != null && PlayerController.instance.GunData != null)
-            damage = PlayerController.instance.GunData.damage;
+        damage = PlayerController.instance.GunData.damage;
     }
 
     /// <summary>

@@ -293,7 +293,7 @@ public class EnemyDataConstant
 		
 		data.type = (Enemy.TYPE)System.Enum.Parse(typeof(Enemy.TYPE), aType);
 		
-		// Only zombies carry a size. Every other type is stored as GIANT.
+		// Only NORMAL enemies carry a size. Every other type is stored as GIANT.
 		switch(data.type)
 		{
 		case Enemy.TYPE.NORMAL:
@@ -312,7 +312,7 @@ public class EnemyDataConstant
 	
 	public static EnemyDataConstant GetData(Enemy.TYPE pType, Enemy.SIZE pSize){
 		
-		// Zombie keys join type and size, e.g. ZOMBIE and GIANT give "ZOMBIEGIANT". Other types
+		// NORMAL keys join type and size, e.g. NORMAL and GIANT give "NORMALGIANT". Other types
 		// use the type name alone.
 		if (pType == Enemy.TYPE.NORMAL)
 		{

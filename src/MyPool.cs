@@ -3,12 +3,11 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Named pools ("Enemy", "Bullet", "Effect"). An inactive pooled object is free: spawning activates one of that name
-/// (or clones the prefab, from prefabs or Resources), despawning deactivates it and puts it back under its pool.
+/// (or clones the prefab from Resources), despawning deactivates it and puts it back under its pool.
 /// </summary>
 public class MyPool : MonoBehaviour
 {
 	public string poolName;
-	public Transform[] prefabs;
 	static Dictionary<string, MyPool> pools = new Dictionary<string, MyPool>();
 	List<Transform> items = new List<Transform>();
 
@@ -73,14 +72,6 @@ public class MyPool : MonoBehaviour
 
 	Transform FindPrefab(string name)
 	{
-		if (prefabs != null)
-		{
-			foreach (Transform t in prefabs)
-			{
-				if (t != null && t.name == name)
-					return t;
-			}
-		}
 		GameObject obj = Resources.Load(name) as GameObject;
 		return obj != null ? obj.transform : null;
 	}

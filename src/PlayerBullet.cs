@@ -9,7 +9,6 @@ public class PlayerBullet : MonoBehaviour
 	public float damage = 1f;
 	public float velocity = 15f;
 	public float lifeTime = 3f;
-	public string effect;
 
 	void OnEnable()
 	{
@@ -47,10 +46,6 @@ public class PlayerBullet : MonoBehaviour
 	protected void Deactive()
 	{
 		if (gameObject.activeInHierarchy)
-		{
-			if (!string.IsNullOrEmpty(effect))
-				MyPool.SpawnObj("Effect", effect, transform.position, Quaternion.identity);
 			MyPool.DespawnObj("Bullet", transform);
-		}
 	}
 }

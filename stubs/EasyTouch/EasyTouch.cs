@@ -12,7 +12,7 @@ public class EasyTouch : MonoBehaviour
 {
 	public enum SwipeDirection { None, Left, Right }
 
-	public static event Action<Gesture> On_TouchStart, On_TouchDown, On_TouchUp, On_DoubleTap, On_Swipe, On_SwipeEnd;
+	public static event Action<Gesture> On_TouchDown, On_TouchUp, On_DoubleTap, On_SwipeEnd;
 
 	// Hidden object made on the first touch; while a finger is down it raises On_TouchDown every frame.
 	static EasyTouch runner;
@@ -44,7 +44,6 @@ public class EasyTouch : MonoBehaviour
 			}
 			runner.down = true;
 			runner.position = position;
-			Raise(On_TouchStart, new Gesture { position = position });
 		}
 
 		public static void TouchUp(Vector2 position)
@@ -62,9 +61,7 @@ public class EasyTouch : MonoBehaviour
 
 		public static void Swipe(SwipeDirection direction)
 		{
-			Gesture g = new Gesture { swipe = direction };
-			Raise(On_Swipe, g);
-			Raise(On_SwipeEnd, g);
+			Raise(On_SwipeEnd, new Gesture { swipe = direction });
 		}
 	}
 }

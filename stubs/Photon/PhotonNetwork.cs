@@ -17,14 +17,13 @@ public static class PhotonNetwork
 	public const int MAX_VIEW_IDS = 1000;
 
 	public static bool autoJoinLobby = true;
-	public static bool automaticallySyncScene;
 	// Set before ConnectUsingSettings for a room of this process only (also when the port setting is 0).
 	public static bool offlineMode;
 	public static bool isMessageQueueRunning = true;
 	public static AuthenticationValues AuthValues;
 	public static List<FriendInfo> Friends;
 
-	public static readonly PhotonPlayer player = new PhotonPlayer { ID = -1, IsLocal = true };
+	public static readonly PhotonPlayer player = new PhotonPlayer { ID = -1 };
 	public static string playerName
 	{
 		get { return player.NickName; }
@@ -57,12 +56,10 @@ public static class PhotonNetwork
 	}
 
 	public static bool connected { get { return Live && welcomed; } }
-	public static bool connectedAndReady { get { return connected; } }
 	public static bool insideLobby { get { return Live && lobby; } }
 	public static bool inRoom { get { return Live && current != null; } }
 	public static Room room { get { return inRoom ? current : null; } }
 	public static PhotonPlayer[] playerList { get { return inRoom ? players.Values.ToArray() : new PhotonPlayer[0]; } }
-	public static PhotonPlayer[] otherPlayers { get { return playerList.Where(p => !p.IsLocal).ToArray(); } }
 	public static PhotonPlayer masterClient { get { return inRoom ? Find(masterId) : null; } }
 	public static bool isMasterClient { get { return inRoom && masterId == player.ID; } }
 
@@ -157,26 +154,15 @@ public static class PhotonNetwork
 		Local("OnDisconnectedFromPhoton");
 	}
 
-	public static bool JoinLobby()
-	{
-		if (!connected || inRoom) return false;
-		lobby = true;
-		Local("OnJoinedLobby");
-		Local("OnReceivedRoomListUpdate");
-		return true;
-	}
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return JoinOp("create", roomName, roomOptions); }
+	public static bool JoinRoom(string roomName) { return JoinOp("join", roomName, null); }
+	public static bool JoinRandomRoom() { return JoinOp("random", null, null); }
 
-	public static bool CreateRoom(string roomName) { return CreateRoom(roomName, null, null); }
-	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return JoinOp("create", roomName, roomOptions, false); }
-	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return JoinOp("join", roomName, roomOptions, true); }
-	public static bool JoinRoom(string roomName) { return JoinOp("join", roomName, null, false); }
-	public static bool JoinRandomRoom() { return JoinOp("random", null, null, false); }
-
-	static bool JoinOp(string op, string roomName, RoomOptions options, bool orCreate)
+	static bool JoinOp(string op, string roomName, RoomOptions options)
 	{
 		if (!connected || inRoom) return false;
 		options = options ?? new RoomOptions();
-		Op(op, new JsonObject { ["room"] = roomName, ["max"] = options.MaxPlayers, ["open"] = options.IsOpen, ["visible"] = options.IsVisible, ["orCreate"] = orCreate });
+		Op(op, new JsonObject { ["room"] = roomName, ["max"] = options.MaxPlayers, ["open"] = options.IsOpen, ["visible"] = options.IsVisible });
 		return true;
 	}
 
@@ -245,22 +231,6 @@ public static class PhotonNetwork
 		var info = new PhotonMessageInfo(Find(owner), Time.time, go.GetComponent<PhotonView>());
 		foreach (var mb in go.GetComponents<MonoBehaviour>()) Call(mb, "OnPhotonInstantiate", new object[] { info });
 		return go;
-	}
-
-	public static void Destroy(GameObject targetGo)
-	{
-		var ids = new JsonArray();
-		foreach (var v in targetGo.GetComponentsInChildren<PhotonView>(true)) ids.Add(v.viewID);
-		if (inRoom) Op("send", new JsonObject { ["to"] = "others", ["body"] = new JsonObject { ["k"] = "destroy", ["views"] = ids } });
-		instantiated.RemoveAll(e => e.Key == targetGo);
-		Object.Destroy(targetGo);
-	}
-
-	public static void LoadLevel(string levelName)
-	{
-		if (automaticallySyncScene && isMasterClient)
-			Op("send", new JsonObject { ["to"] = "others", ["body"] = new JsonObject { ["k"] = "load", ["scene"] = levelName } });
-		Application.LoadLevel(levelName);
 	}
 
 	// As PUN's OnSerialize for an observed Transform: the owner sends its views' position and rotation about ten times a second.
@@ -471,10 +441,6 @@ public static class PhotonNetwork
 								instantiated.Remove(e);
 							}
 							break;
-						case "load":
-							if (!automaticallySyncScene) break;
-							Application.LoadLevel((string)body["scene"]);
-							return; // the rest waits for the new scene
 					}
 					break;
 			}

@@ -141,7 +141,7 @@ class PhotonRelay
 		}
 		else if (!rooms.TryGetValue(name ?? "", out room))
 		{
-			if (op == "create" || (bool?)m["orCreate"] == true)
+			if (op == "create")
 			{
 				if (string.IsNullOrEmpty(name)) name = Guid.NewGuid().ToString();
 				room = rooms[name] = new RelayRoom { name = name, max = (int?)m["max"] ?? 0, open = (bool?)m["open"] ?? true, visible = (bool?)m["visible"] ?? true };

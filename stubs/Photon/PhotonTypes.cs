@@ -1,4 +1,4 @@
-// Stand-in for Photon Unity Networking classic (PUN 1.x): views, players, rooms, options and callback base classes.
+// Stand-in for Photon Unity Networking classic (PUN 1.x): views, players, rooms and options.
 using System;
 using UnityEngine;
 
@@ -16,8 +16,6 @@ public class PhotonView : Photon.MonoBehaviour
 	public Component observed;
 	public int viewID { get { return viewIdField; } set { viewIdField = value; } }
 	public int ownerId { get { return viewIdField / PhotonNetwork.MAX_VIEW_IDS; } }
-	public bool isSceneView { get { return ownerId == 0; } }
-	public PhotonPlayer owner { get { return PhotonNetwork.Find(ownerId); } }
 	// Scene views belong to the master client.
 	public bool isMine { get { return ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID; } }
 
@@ -33,10 +31,6 @@ public class PhotonPlayer
 	public string NickName { get; set; }
 	public string name { get { return NickName; } set { NickName = value; } }
 	public string UserId { get; internal set; }
-	public bool IsLocal { get; internal set; }
-	public bool isLocal { get { return IsLocal; } }
-	public bool IsMasterClient { get { return PhotonNetwork.inRoom && PhotonNetwork.masterClient == this; } }
-	public bool isMasterClient { get { return IsMasterClient; } }
 	public override string ToString() { return "#" + ID + " '" + NickName + "'"; }
 }
 
@@ -48,8 +42,6 @@ public class RoomInfo
 	public bool IsOpen { get; internal set; }
 	public bool IsVisible { get; internal set; }
 	public string name { get { return Name; } }
-	public int playerCount { get { return PlayerCount; } }
-	public byte maxPlayers { get { return MaxPlayers; } }
 }
 
 public class Room : RoomInfo
@@ -61,15 +53,9 @@ public class RoomOptions
 {
 	public byte MaxPlayers;
 	public bool IsOpen = true, IsVisible = true;
-	public byte maxPlayers { get { return MaxPlayers; } set { MaxPlayers = value; } }
-	public bool isOpen { get { return IsOpen; } set { IsOpen = value; } }
-	public bool isVisible { get { return IsVisible; } set { IsVisible = value; } }
 }
 
-public class TypedLobby
-{
-	public static readonly TypedLobby Default = new TypedLobby();
-}
+public class TypedLobby { }
 
 public class AuthenticationValues
 {
@@ -102,31 +88,5 @@ public struct PhotonMessageInfo
 
 namespace Photon
 {
-	public class MonoBehaviour : UnityEngine.MonoBehaviour
-	{
-		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
-	}
-
-	// The callbacks PhotonNetwork delivers as Unity messages.
-	public class PunBehaviour : MonoBehaviour
-	{
-		public virtual void OnConnectedToPhoton() { }
-		public virtual void OnConnectedToMaster() { }
-		public virtual void OnFailedToConnectToPhoton(DisconnectCause cause) { }
-		public virtual void OnConnectionFail(DisconnectCause cause) { }
-		public virtual void OnDisconnectedFromPhoton() { }
-		public virtual void OnJoinedLobby() { }
-		public virtual void OnReceivedRoomListUpdate() { }
-		public virtual void OnUpdatedFriendList() { }
-		public virtual void OnCreatedRoom() { }
-		public virtual void OnJoinedRoom() { }
-		public virtual void OnLeftRoom() { }
-		public virtual void OnPhotonCreateRoomFailed(object[] codeAndMsg) { }
-		public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
-		public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
-		public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
-		public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
-		public virtual void OnMasterClientSwitched(PhotonPlayer newMasterClient) { }
-		public virtual void OnPhotonInstantiate(PhotonMessageInfo info) { }
-	}
+	public class MonoBehaviour : UnityEngine.MonoBehaviour { }
 }
