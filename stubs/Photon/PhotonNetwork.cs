@@ -433,14 +433,6 @@ public static class PhotonNetwork
 							st.position = new Vector3((float)sp[0], (float)sp[1], (float)sp[2]);
 							st.rotation = new Quaternion((float)sr[0], (float)sr[1], (float)sr[2], (float)sr[3]);
 							break;
-						case "destroy":
-							var ids = body["views"].AsArray().Select(i => (int)i).ToList();
-							foreach (var e in instantiated.Where(e => e.Key != null && e.Key.GetComponentsInChildren<PhotonView>(true).Any(v => ids.Contains(v.viewID))).ToList())
-							{
-								Object.Destroy(e.Key);
-								instantiated.Remove(e);
-							}
-							break;
 					}
 					break;
 			}
