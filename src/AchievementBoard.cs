@@ -86,6 +86,7 @@ public class AchievementBoard : MonoBehaviour
 
     public void OnShow()
     {
+        CancelInvoke("Back");
         transform.localPosition = Vector3.zero;
         // The start position and alpha are reset so that the forward tweens begin from the hidden
         // state every time.

@@ -104,6 +104,9 @@ public class ButtonAchievement : MonoBehaviour {
 		value = Constant.GetLoginDays ();
 		progress.fillAmount = Mathf.Min (value / (float)reachValue, 1); 
 		progressTxt.text = value + "/" + reachValue;
+		if (Mission_status == STATUS.INPROGRESS && value >= reachValue) {
+			Mission_status = STATUS.WAIT_CLAIM;
+		}
 	}
 
 	public void Load(){
@@ -155,8 +158,8 @@ public class ButtonAchievement : MonoBehaviour {
 			}
 			missionName.text = "SpaceBoy Lover";
 			missionDes.text = CustomLocalization.Get ("achi_login").Replace ("[VALUE]", reachValue.ToString ());
-			// Subscribes again on every Load with no matching unsubscribe, so handlers add up over
-			// claims.
+			// Load runs again after each claim, so the handler is taken off before it is added.
+			NetWorkControl.On_GetTime -= OnLoad;
 			NetWorkControl.On_GetTime += OnLoad;
 			value = Constant.GetLoginDays ();
 			break;
@@ -225,5 +228,6 @@ public class ButtonAchievement : MonoBehaviour {
 	}
 	
 	void OnDestroy () {
+		NetWorkControl.On_GetTime -= OnLoad;
 	}
 }

@@ -244,7 +244,7 @@ public class Constant
             }
             else
             {
-                if(ToDateTime(dt).Day != NetWorkControl.instance.globalDatetime.Day)
+                if(ToDateTime(dt).Date != NetWorkControl.instance.globalDatetime.Date)
                 {
                     days += 1;
                     ObscuredPrefs.SetInt("logday", days);

@@ -79,7 +79,7 @@ public class DeviceStatistics : MonoBehaviour {
         print("username " + fbName);
         print("email " + FacebookManager.email);
         print("data_stage " + dataStage);
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;
         isRequest = true;
         if (!string.IsNullOrEmpty(www.error))
@@ -127,7 +127,7 @@ public class DeviceStatistics : MonoBehaviour {
         form.AddField("clear_time", clearTime.ToString());
         form.AddField("high_combo", combo.ToString());
         form.AddField("version_code", "3");
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;      
     }
 
@@ -152,7 +152,7 @@ public class DeviceStatistics : MonoBehaviour {
         form.AddField("num", num.ToString());
         form.AddField("type", "stage");
 
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {
@@ -198,7 +198,7 @@ public class DeviceStatistics : MonoBehaviour {
         }
         form.AddField("data_backup", data);
        
-        WWW www = new WWW("http://game-server.example/index.php", form);
+        WWW www = new WWW("https://game-server.example/index.php", form);
         yield return www;
     }	
 }

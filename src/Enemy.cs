@@ -297,7 +297,7 @@ public class Enemy : MonoBehaviour {
     /// hit, even when the hit animation is not played.
     /// </summary>
     public virtual void GetDamageLaser(float damage) {
-        if (heart < 0) {
+        if (heart <= 0) {
             return;
         }
         heart -= damage;

@@ -161,7 +161,7 @@ public class ItemHero : ItemShop
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space) && content != null && !this.isSelect)
         {
             content.GetComponent<MeshRenderer>().sharedMaterial.color = new Color32(100, 100, 100, 255);
         }

@@ -27,7 +27,7 @@ public class MissionBoard : MonoBehaviour
 		finishDay = Constant.GetFinishDay ();
 		// -1 means no finish day is saved; using today prevents a refresh on the first run.
 		if (finishDay == -1) {
-			finishDay = DateTime.Today.Day;
+			finishDay = (DateTime.Today - DateTime.MinValue).Days;
 		}
 
 		missions = FindObjectsOfType<ButtonMission> ();
@@ -45,7 +45,7 @@ public class MissionBoard : MonoBehaviour
 		}
 
 		//refresh mission
-		if (finishDay != DateTime.Today.Day) {//refresh daily mission
+		if (finishDay != (DateTime.Today - DateTime.MinValue).Days) {//refresh daily mission
 			bool isComplete = true;
 			for (int i = 0; i < missions.Length; i++) {
 				if (missions [i].Mission_status != ButtonMission.STATUS.COMPLETED) {
@@ -144,7 +144,7 @@ public class MissionBoard : MonoBehaviour
 
 	public void OnDoneMissions ()
 	{
-		Constant.SetFinishDay (DateTime.Today.Day);
+		Constant.SetFinishDay ((DateTime.Today - DateTime.MinValue).Days);
 		MapController.instance.chestView.SetActive (true);
 	}
 
@@ -175,6 +175,7 @@ public class MissionBoard : MonoBehaviour
 
 	public void OnShow ()
 	{
+		CancelInvoke ("Back");
 		transform.localPosition = Vector3.zero;
 		// Resets the start positions so the forward tweens always play from hidden.
 		bg.transform.position = Vector3.up * -800;

@@ -34,6 +34,7 @@ public class MissionPopup : MonoBehaviour
 		default:
 			break;
 		}
+		CancelInvoke ("Deactive");
 		Invoke ("Deactive", 2);
 	}
 

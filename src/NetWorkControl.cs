@@ -32,7 +32,7 @@ public class NetWorkControl : MonoBehaviour
 		form.AddField("index", "info");
 		form.AddField("platform", "android");
 		form.AddField("android_id", DeviceStatistics.androidID);
-		WWW www = new WWW("http://game-server.example/index.php", form);
+		WWW www = new WWW("https://game-server.example/index.php", form);
 		yield return www;
 		JSONNode node = string.IsNullOrEmpty(www.error) ? JSON.Parse(www.text) : null;
 		DateTime time = DateTime.Now;

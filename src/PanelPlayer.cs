@@ -159,8 +159,8 @@ public class PanelPlayer : MonoBehaviour {
         aBull = MyPool.SpawnObj("Bullet", "RocketBullet", pos - Vector3.up * 0.1f, Quaternion.identity);
         yield return new WaitForSeconds(0.1f);
         aBull = MyPool.SpawnObj("Bullet", "RocketBullet", pos - Vector3.up * 0.1f, Quaternion.identity);
-        yield return new WaitForSeconds(0.1f);
         aBull.eulerAngles = Vector3.forward * -20;
+        yield return new WaitForSeconds(0.1f);
 
     }
 }

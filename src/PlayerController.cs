@@ -438,6 +438,8 @@ public class PlayerController : MonoBehaviour
 
             shootPoint.localPosition = gunData.shootPoint;
 
+            electric.SetActive(false);
+            saw.SetActive(false);
             if(gunData.type == GunData.TYPE.THUNDER)
             {
                 electric.SetActive(true);
@@ -1366,10 +1368,10 @@ public class PlayerController : MonoBehaviour
             }
             SoundManager.PlaySound("shoot3");
 
+            aBull.eulerAngles = Vector3.forward * -20;
             yield return new WaitForSeconds(0.1f);
 
 
-            aBull.eulerAngles = Vector3.forward * -20;
         }
         else
         {
@@ -1418,10 +1420,10 @@ public class PlayerController : MonoBehaviour
                 }
                 SoundManager.PlaySound("shoot3");
 
+                aBull.eulerAngles = Vector3.forward * -20;
                 yield return new WaitForSeconds(0.1f);
 
 
-                aBull.eulerAngles = Vector3.forward * -20;
             }
         }
 

@@ -25,9 +25,9 @@ public class PlayerFind : MonoBehaviour {
         {
             timeCount += Time.deltaTime;
             float ang = Constant.GetAngel(transform.position, PlayerController.instance.transform.position) - 90 - transform.eulerAngles.z;
-            if (ang < -180)
+            while (ang < -180)
                 ang += 360;
-            if (ang > 360)
+            while (ang > 180)
                 ang -= 360;
             // It only uses the sign of the angle, so the turn speed is always rotation degrees per
             // second and never slows near the target.

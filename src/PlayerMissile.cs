@@ -27,9 +27,9 @@ public class PlayerMissile : MonoBehaviour {
         {
             timeCount -= Time.deltaTime;
             float ang = Constant.GetAngel(transform.position, target) - 90 - transform.eulerAngles.z;
-            if (ang < -180)
+            while (ang < -180)
                 ang += 360;
-            if (ang > 360)
+            while (ang > 180)
                 ang -= 360;
             // The turn is bang-bang at rotation degrees per second, so the missile may wobble
             // around the heading instead of settling.

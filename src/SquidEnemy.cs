@@ -54,9 +54,7 @@ public class SquidEnemy : Enemy
     }
     public void ReturnIdle()
     {
-        // ATTACk_DONE also matches no branch in AI, so after a hit the squid neither patrols nor
-        // attacks.
-        state = STATE.ATTACk_DONE;
+        state = STATE.IDLE;
         timeCount = 0;
         anim.Play("bay");
     }

@@ -39,6 +39,7 @@ public class TalkDialog : MonoBehaviour
         text = string.Empty;
         count = 0;
         timecount = 0;
+        play = false;
         dialogTxtLabel.text = text;
         Active(size);
         always = isAlways;

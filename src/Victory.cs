@@ -102,7 +102,7 @@ public class Victory : MonoBehaviour {
 
 	void Update()
 	{
-		if (clearTime > 0 && countTime) {
+		if (countTime) {
 			// Moves at most 2 units of clear time into the score each frame. For example, 5 goes
 			// across as 2, 2, then 1.
 			int tmp = Mathf.Min(2, clearTime);

@@ -132,7 +132,8 @@ public class VictoryNew : MonoBehaviour
         // reward changes EarnedCoin.
         tmpCoin = CoinManager.instance.EarnedCoin;
 
-        ButtonMission.WIN_COUNT++;
+        if (resultView == winView)
+            ButtonMission.WIN_COUNT++;
 
         if (ButtonMission.CheckDone(ButtonMission.MISSION_TYPE.WIN))
         {

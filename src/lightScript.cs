@@ -22,7 +22,8 @@ public class lightScript : MonoBehaviour
         if (Impact)
         {
             // Gradually reduce the intensity of the light source until it is gone, then destroy the object
-            gameObject.GetComponent<Light>().intensity -= (1 / Time.deltaTime) * Sqr * 0.0001f * 1;
+            // by time, not by frame: at 60 frames a second that is 0.294 a frame for an intensity of 7
+            gameObject.GetComponent<Light>().intensity -= Time.deltaTime * 3600 * Sqr * 0.0001f * 1;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 // The object is destroyed once the light reaches zero.

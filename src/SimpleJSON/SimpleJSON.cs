@@ -159,8 +159,7 @@ namespace SimpleJSON
 				if (result.Length > 3)
 					result += ", ";
 				result += "\n" + s;
-				// Keys are written as they are here, without the Escape that ToString applies.
-				result += string.Format("\"{0}\": {1}", N.Key, N.Value.ToJSON(prefix + 1));
+				result += string.Format("\"{0}\": {1}", Escape(N.Key), N.Value.ToJSON(prefix + 1));
 			}
 			result += "\n" + s + "}";
 			return result;

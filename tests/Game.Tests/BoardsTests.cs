@@ -54,9 +54,16 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementTiersByLoginDaysAndTheLastTierCompletes()
 		{
-			var p = Play.OnMap("logday", 2, "lastLog", Constant.DtToString(DateTime.Now.AddDays(-1)), "AchiLevelSCORE", 2, "TotalScore", 60000);
+			var p = Play.OnMap("logday", 2, "lastLog", Constant.DtToString(DateTime.Now), "AchiLevelSCORE", 2, "TotalScore", 60000);
 			var shown = p.Run("tap BtAchievement", "wait 1", "show");
+			Assert.Contains("LOGIN/ProgressTxt: label \"2/3\"", shown);
+			Assert.DoesNotContain("LOGIN/BtClaim", shown);
+			// A new day's network time, arriving while the board is open, counts the third day and offers the claim.
+			Play.Save("lastLog", Constant.DtToString(DateTime.Now.AddDays(-1)));
+			NetWorkControl.instance.StartCoroutine("GetTime");
+			shown = p.Run("frames 1", "show");
 			Assert.Contains("LOGIN/ProgressTxt: label \"3/3\"", shown);
+			Assert.Contains("LOGIN/BtClaim", shown);
 			Assert.Contains("SCORE/Reward: label \"20\"", shown);
 			shown = p.Run("tap LOGIN/BtClaim", "tap SCORE/BtClaim", "wait 2", "show");
 			Assert.Contains("Coins/Gem: label \"70\"", shown);

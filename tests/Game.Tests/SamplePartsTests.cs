@@ -111,6 +111,11 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.Equal(49, light.GetComponent<lightScript>().Sqr);
 			Assert.InRange(light.intensity, 6.5f, 6.9f);
+			// The fade runs on game time: paused, the light stays as it is.
+			Time.timeScale = 0;
+			Engine.Wait(0.5f);
+			Assert.InRange(light.intensity, 6.5f, 6.9f);
+			Time.timeScale = 1;
 			Engine.Wait(0.3f);
 			Assert.InRange(light.intensity, 0.01f, 6.5f);
 			Engine.Wait(0.2f);

@@ -151,6 +151,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SquidPatrolsAgainAfterLandingAndHomingShotsTurnTheShortWay()
+		{
+			var p = Stage(0, 1);
+			var squid = MyPool.SpawnObj("Enemy", "SQUID", new Vector3(-3, 3), Quaternion.identity).GetComponent<SquidEnemy>();
+			squid.Init(Enemy.SIZE.MEDIUM, Enemy.DIRECTION.LEFT);
+			p.Run("wait 1.1");
+			squid.OnHitGround();
+			p.Run("wait 1.1");
+			float x = squid.transform.position.x;
+			p.Run("wait .3");
+			Assert.NotEqual(x, squid.transform.position.x);
+			// Heading 359 with the hero or the missile's mark down to the left (a heading of about 110): the short way is up through 0.
+			var find = Host.Make.Add<PlayerFind>(Host.Make.At(Host.Make.Obj("Find"), 3, -2.6f), f => f.timeTrace = 1);
+			var missile = Host.Make.Add<PlayerMissile>(Host.Make.Obj("Missile"));
+			missile.transform.position = new Vector3(6, 6);
+			find.transform.eulerAngles = missile.transform.eulerAngles = new Vector3(0, 0, -1);
+			p.Run("frames 1");
+			Assert.InRange(find.transform.eulerAngles.z, 0, 10);
+			Assert.InRange(missile.transform.eulerAngles.z, 0, 10);
+		}
+
+		[Fact]
 		public void DamageTakesHeartsShieldSavesOneAndItemsHelp()
 		{
 			var p = Stage(0, 1);
