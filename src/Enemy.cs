@@ -261,6 +261,9 @@ public class Enemy : MonoBehaviour {
     /// rate. A rate of 0.25 gives a 25% chance.
     /// </summary>
     public virtual void GetDamage(float damage) {
+        if (heart <= 0) {
+            return;
+        }
         if (PlayerController.instance.Data.abilityType == "DOUBLE DAMAGE") {
             var luk = Random.Range(0, 10000);
             if (luk < 10000f * PlayerController.instance.Data.abilityRate) { 

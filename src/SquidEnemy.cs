@@ -128,6 +128,7 @@ public class SquidEnemy : Enemy
     public override void OnDeath()
     {
         base.OnDeath();
+        CancelInvoke("Attack");
         Transform t = MyPool.SpawnObj("Effect", "BatEff", ice.transform.position, Quaternion.identity);
         t = MyPool.SpawnObj("Effect", "RocksNormal", ice.transform.position, Quaternion.identity);
         t.GetComponent<ParticleColor>().InitColor(new Color32(179, 27, 15, 255), new Color32(220,145,75,255));

@@ -70,6 +70,14 @@ namespace Game.Tests
 			Assert.Contains("UI/InGame/Combo/ComboCount: label \"x2\"", s);
 			Assert.Contains("label \"Combo\"", s);
 			Assert.DoesNotContain("ComboCount", p.Run("wait 4.5", "show"));
+			// Two shots that reach one enemy in the same step kill it once.
+			Enemy foe = null;
+			for (int i = 0; i < 300 && foe == null; i++, p.Run("frames 1"))
+				foe = System.Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.GetComponent<Collider2D>().enabled);
+			int kills = Enemy.totalKill;
+			foe.GetDamage(99);
+			foe.GetDamage(99);
+			Assert.Equal(kills + 1, Enemy.totalKill);
 		}
 
 		[Fact]
@@ -162,6 +170,11 @@ namespace Game.Tests
 			float x = squid.transform.position.x;
 			p.Run("wait .3");
 			Assert.NotEqual(x, squid.transform.position.x);
+			// Shot down during its wind-up, it fires nothing.
+			for (int i = 0; i < 240 && !squid.anim.GetCurrentAnimatorStateInfo(0).IsName("prepare_attack"); i++) p.Run("frames 1");
+			squid.GetDamage(99);
+			p.Run("wait 1.1");
+			Assert.Empty(Object.FindObjectsOfType<EnemyBullet5>());
 			// Heading 359 with the hero or the missile's mark down to the left (a heading of about 110): the short way is up through 0.
 			var find = Host.Make.Add<PlayerFind>(Host.Make.At(Host.Make.Obj("Find"), 3, -2.6f), f => f.timeTrace = 1);
 			var missile = Host.Make.Add<PlayerMissile>(Host.Make.Obj("Missile"));
