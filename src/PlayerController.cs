@@ -438,16 +438,8 @@ public class PlayerController : MonoBehaviour
 
             shootPoint.localPosition = gunData.shootPoint;
 
-            electric.SetActive(false);
-            saw.SetActive(false);
-            if(gunData.type == GunData.TYPE.THUNDER)
-            {
-                electric.SetActive(true);
-            }
-            else if(gunData.type == GunData.TYPE.MELEE)
-            {
-                saw.SetActive(true);
-            }
+            electric.SetActive(gunData.type == GunData.TYPE.THUNDER);
+            saw.SetActive(gunData.type == GunData.TYPE.MELEE);
         }
     }
 
