@@ -48,7 +48,7 @@ public class MyPool : MonoBehaviour
 				Debug.LogError("MyPool: no prefab " + name);
 				return null;
 			}
-			obj = (Transform)Instantiate(prefab, pos, rot);
+			obj = Instantiate(prefab, pos, rot);
 			obj.name = name;
 			p.items.Add(obj);
 		}
