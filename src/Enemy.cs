@@ -70,10 +70,10 @@ public class Enemy : MonoBehaviour {
                     frezeeVelocity = this.rigid.velocity;
                     this.rigid.velocity = Vector3.zero;
                     this.rigid.isKinematic = true;
-                    var a = this.GetComponent<Animator>();
-                    if (a != null) {
-                        frezeeAnimSpeed = a.speed;
-                        a.speed = 0f;
+                    var animator = this.GetComponent<Animator>();
+                    if (animator != null) {
+                        frezeeAnimSpeed = animator.speed;
+                        animator.speed = 0f;
                     }
                     OnFrezee();
                 }
@@ -98,9 +98,9 @@ public class Enemy : MonoBehaviour {
 
     public virtual void OnDefrezee() {
         IsFrezee = false;
-        var a = this.GetComponent<Animator>();
-        if (a != null) { 
-            a.speed = frezeeAnimSpeed;
+        var animator = this.GetComponent<Animator>();
+        if (animator != null) { 
+            animator.speed = frezeeAnimSpeed;
         }
     }
 
