@@ -392,12 +392,12 @@ public class PlayerController : MonoBehaviour
 
         // Reparenting through Transform.parent keeps the world pose and rewrites the local one.
         // The local offset is saved first and put back so the gun sits the same way in every hand.
-        Vector3 v3 = gunImage.transform.localPosition;
-        Vector3 s3 = gunImage.transform.localEulerAngles;
+        Vector3 pos = gunImage.transform.localPosition;
+        Vector3 angles = gunImage.transform.localEulerAngles;
 
         gunImage.transform.parent = hands[(int)data.type].transform;
-        gunImage.transform.localPosition = v3;
-        gunImage.transform.localEulerAngles = s3;
+        gunImage.transform.localPosition = pos;
+        gunImage.transform.localEulerAngles = angles;
 
         InitGunData();
     }
@@ -561,7 +561,7 @@ public class PlayerController : MonoBehaviour
 
         anim.Play("dash");
 
-        Vector3 v3 = Vector3.zero;
+        Vector3 effectPos = Vector3.zero;
         float angle = 0;
 
         // With no direction given, the hero dashes the way it faces, since a facing of 180 degrees
@@ -580,18 +580,18 @@ public class PlayerController : MonoBehaviour
 
         if(dashDirect == DIRECTION.LEFT)
         {
-            v3 = transform.position - Vector3.right * 3f + Vector3.up * 0.3f;
+            effectPos = transform.position - Vector3.right * 3f + Vector3.up * 0.3f;
             angle = 90;
         }
         else
         {
-            v3 = transform.position + Vector3.right * 3f + Vector3.up * 0.3f;
+            effectPos = transform.position + Vector3.right * 3f + Vector3.up * 0.3f;
             angle = -90;
         }
 
         // The effect spawns 3 units ahead in the dash direction and turns ±90 degrees about Y to
         // face along it.
-        MyPool.SpawnObj("Effect", "Dash", v3, Quaternion.AngleAxis(angle, Vector3.up));
+        MyPool.SpawnObj("Effect", "Dash", effectPos, Quaternion.AngleAxis(angle, Vector3.up));
     }
 
     public void OnMoveLeftDown()
@@ -1202,12 +1202,12 @@ public class PlayerController : MonoBehaviour
 
         // This fires ultimateLevel + 2 bullets, fanned 15 degrees apart and centred on 0. Level 1
         // gives 3 bullets at -15, 0 and 15. Level 2 gives 4 bullets at -22.5, -7.5, 7.5 and 22.5.
-        int num = (level + 2);
-        for(int i = 0;i < num;i++)
+        int count = (level + 2);
+        for(int i = 0;i < count;i++)
         {
             Transform aBull = MyPool.SpawnObj("Bullet", "FrezeeBullet", shootPoint.position - Vector3.up * 0.1f, Quaternion.identity);
 
-            float angle = 15 * i - ((num - 1) / 2f) * 15;
+            float angle = 15 * i - ((count - 1) / 2f) * 15;
 
             aBull.eulerAngles = Vector3.forward * angle;
         }
@@ -1246,29 +1246,29 @@ public class PlayerController : MonoBehaviour
 
         List<Enemy> listFind = new List<Enemy>();
 
-        int maxTemp = 3;
+        int maxTargets = 3;
         // The number of chain jumps is 3, 5 or 7 for levels 1 to 3. Any other level, including 0,
         // gets 10.
         switch(level)
         {
             case 1:
-                maxTemp = 3;
+                maxTargets = 3;
                 break;
 
             case 2:
-                maxTemp = 5;
+                maxTargets = 5;
                 break;
 
             case 3:
-                maxTemp = 7;
+                maxTargets = 7;
                 break;
 
             default:
-                maxTemp = 10;
+                maxTargets = 10;
                 break;
         }
 
-        for(int i = 0;i < maxTemp; i++)
+        for(int i = 0;i < maxTargets; i++)
         {
             float aDis = 100;
             float newDis = 100;
