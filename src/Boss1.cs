@@ -289,8 +289,8 @@ public class Boss1 : Enemy
     public override void SpawnMoney()
     {
         // One coin per 15 of value, each worth 10–19; for example value 100 gives 6 coins.
-        int num = value / 15;
-        for (int i = 0; i < num; i++)
+        int coinCount = value / 15;
+        for (int i = 0; i < coinCount; i++)
         {
             Transform p1 = MyPool.SpawnObj("Enemy", "Coin", transform.position, Quaternion.identity);
             p1.GetComponent<CoinController>().Init(Random.Range(10, 20));
