@@ -137,32 +137,32 @@ public class CoinManager : MonoBehaviour {
         TotalCoin = Constant.GetTotalCoin();
         // Seeds the animated counter at the stored value so it does not count up from zero on
         // load.
-        tmp = TotalCoin;
+        animatedCoin = TotalCoin;
         TotalCrystal = Constant.GetTotalCrystal();
-        tmp1 = TotalCrystal;
+        animatedCrystal = TotalCrystal;
         EarnedCoin = 0;
     }
 
 
     void Update()
     {
-        if(tmp != TotalCoin)
+        if(animatedCoin != TotalCoin)
         {
             // Lerp closes 5 × deltaTime of the remaining gap each frame. At 60 fps that is about
             // 8% per frame, so going from 0 to 1000 shows 83 after one frame. A frame longer than
             // 0.2 s clamps t to 1 and snaps straight to the target.
-            tmp = Mathf.Lerp(tmp, totalCoin, Time.deltaTime * 5);
+            animatedCoin = Mathf.Lerp(animatedCoin, totalCoin, Time.deltaTime * 5);
         }
-        TmpCoin = Mathf.RoundToInt(tmp);
+        TmpCoin = Mathf.RoundToInt(animatedCoin);
 
-        if (tmp1 != TotalCrystal)
+        if (animatedCrystal != TotalCrystal)
         {
-            tmp1 = Mathf.Lerp(tmp1, TotalCrystal, Time.deltaTime * 5);
+            animatedCrystal = Mathf.Lerp(animatedCrystal, TotalCrystal, Time.deltaTime * 5);
         }
 
-        TmpGem = Mathf.RoundToInt(tmp1);
+        TmpGem = Mathf.RoundToInt(animatedCrystal);
     }
-    float tmp;
-    float tmp1;
+    float animatedCoin;
+    float animatedCrystal;
 
 }
