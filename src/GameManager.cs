@@ -70,9 +70,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public static string ConvertTime(float pTime)
     {
-        int _t = (int)pTime / 60;
-        int _s = (int)pTime % 60;
-        return _t.ToString("00") + ":" + _s.ToString("00");
+        int minutes = (int)pTime / 60;
+        int seconds = (int)pTime % 60;
+        return minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 	void Awake ()
 	{
