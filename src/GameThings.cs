@@ -168,26 +168,26 @@ public class WaveMission
 	/// <summary>
 	/// Uses the same comparison directions as CheckDone, against a count given by the caller.
 	/// </summary>
-	public bool CheckDone( float tmp)
+	public bool CheckDone( float count)
 	{
 		switch (type)
 		{
 		case MISSION_TYPE.COIN:
-			return value <= tmp; 
+			return value <= count; 
 		case MISSION_TYPE.COMBO:
-			return value <= tmp;
+			return value <= count;
 		case MISSION_TYPE.DASH:
-			return value <= tmp;
+			return value <= count;
 		case MISSION_TYPE.DESTROY:
 			return true; 
 		case MISSION_TYPE.HIT:
-			return value >= tmp; 
+			return value >= count; 
 		case MISSION_TYPE.SCORE:
-			return value <= tmp; 
+			return value <= count; 
 		case MISSION_TYPE.SKILL:
-			return value <= tmp; 
+			return value <= count; 
 		case MISSION_TYPE.TIME:
-			return value >= tmp; 
+			return value >= count; 
 		default:
 			return false;
 		}
