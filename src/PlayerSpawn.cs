@@ -76,11 +76,11 @@ public class PlayerSpawn : MonoBehaviour {
         {
             // ITEM_BULLET makes a row of bullets pointing down: x goes from -8.2 in steps of 1.2
             // to 7.4, which is 14 bullets.
-            float tmp = -9.4f;
-            while (tmp < 7.4f)
+            float bulletX = -9.4f;
+            while (bulletX < 7.4f)
             {
-                tmp += 1.2f;
-                Transform aEnemy = MyPool.SpawnObj("Bullet", "EnemyBul2", Vector3.up * 4.5f + Vector3.right * tmp, Quaternion.Euler(Vector3.forward * 180f));
+                bulletX += 1.2f;
+                Transform aEnemy = MyPool.SpawnObj("Bullet", "EnemyBul2", Vector3.up * 4.5f + Vector3.right * bulletX, Quaternion.Euler(Vector3.forward * 180f));
             }
 
         }
