@@ -10,9 +10,8 @@ public class BackgroundLayer : MonoBehaviour
     public float offset = 1;
     void Update()
     {
-        // This local hides the field; the field is read as this.offset.
-        float offset = target.position.x;
-        transform.position = new Vector3(offset / this.offset, transform.position.y, transform.position.z);
+        float targetX = target.position.x;
+        transform.position = new Vector3(targetX / offset, transform.position.y, transform.position.z);
     }
 
 }
