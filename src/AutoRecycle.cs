@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Returns a pooled object to poolName existExist seconds after each enable.
+/// Returns a pooled object to poolName existTime seconds after each enable.
 /// </summary>
 public class AutoRecycle : MonoBehaviour
 {
