@@ -90,7 +90,7 @@ public class PlayerControllerMulti : PlayerController {
             magnet.transform.localScale = new Vector3(1, 1, 1) * value;
         }
 
-        int shieldAb = AbilityItem.GetAbility(global::AbilityItem.ABILITY_TYPE.SHIELD);
+        int shieldAb = AbilityItem.GetAbility(AbilityItem.ABILITY_TYPE.SHIELD);
         if (shieldAb > 0)
         {
             coroutine = CreateShield();
