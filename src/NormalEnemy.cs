@@ -149,7 +149,7 @@ public class NormalEnemy : Enemy
             enemy.ActiveMove();
         }
 
-        Transform eff = MyPool.SpawnObj("Effect", "Enemy1Die", this.transform.TransformPoint(Vector3.up * 0.8f),Quaternion.identity).transform;
+        Transform eff = MyPool.SpawnObj("Effect", "Enemy1Die", this.transform.TransformPoint(Vector3.up * 0.8f),Quaternion.identity);
         // The effect is 0.2 larger than the enemy, so scale 0.5 gives 0.7.
         eff.localScale = transform.localScale + new Vector3(0.2f,0.2f,0f);
         eff.GetComponent<Animator>().Play("enemy1_die");
@@ -157,14 +157,14 @@ public class NormalEnemy : Enemy
         switch (this.size)
         {
             case Enemy.SIZE.GIANT:
-                eff = MyPool.SpawnObj("Effect", "RocksBig", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity).transform;
+                eff = MyPool.SpawnObj("Effect", "RocksBig", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
                 break;
             case Enemy.SIZE.LARGE:
             case Enemy.SIZE.MEDIUM:
-                eff = MyPool.SpawnObj("Effect", "RocksNormal", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity).transform;
+                eff = MyPool.SpawnObj("Effect", "RocksNormal", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
                 break;
             case Enemy.SIZE.SMALL:
-                eff = MyPool.SpawnObj("Effect", "RocksSmall", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity).transform;
+                eff = MyPool.SpawnObj("Effect", "RocksSmall", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
                 break;
         }
         // eff now holds the rocks effect, so the colors go to it and not to the die effect.

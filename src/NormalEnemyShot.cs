@@ -22,7 +22,7 @@ public class NormalEnemyShot : NormalEnemy
     public override void DeathEffect()
     {
         MyPool.SpawnObj("Effect", "NormalLargeEff", transform.position, Quaternion.identity);
-        var eff = MyPool.SpawnObj("Effect", "RocksNormal", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity).transform;
+        var eff = MyPool.SpawnObj("Effect", "RocksNormal", this.transform.TransformPoint(Vector3.up * 0.8f), Quaternion.identity);
         eff.GetComponent<ParticleColor>().InitColor(new Color32(053, 051, 091, 255), new Color32(169, 000, 206, 255));
     }
 
