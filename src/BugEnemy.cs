@@ -94,7 +94,7 @@ public class BugEnemy : Enemy {
 	}
 
 	protected virtual void SpawnDeath(){
-		Transform ef = MyPool.SpawnObj ("Effect", "BugEff", model.transform.position, Quaternion.identity);
+		Transform ef = MyPool.SpawnObj ("Effect", "BugEff", model.position, Quaternion.identity);
 		ef = MyPool.SpawnObj ("Effect", "RocksNormal", transform.TransformPoint (Vector3.up * 0.8f), Quaternion.identity);
 		ef.GetComponent<ParticleColor> ().InitColor (new Color32 (8, 123, 123, 255), new Color32 (61, 55, 135, 255));
 

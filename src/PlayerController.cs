@@ -1314,12 +1314,12 @@ public class PlayerController : MonoBehaviour
             Transform lightN = MyPool.SpawnObj("Bullet", "LightningUl");
             if(i == 0)
             {
-                lightN.transform.position = shootPoint.position;
+                lightN.position = shootPoint.position;
                 lightN.GetComponent<LightningBoltScript>().EndObject.transform.position = listFind[0].transform.position;
             }
             else
             {
-                lightN.transform.position = listFind[i-1].transform.position;
+                lightN.position = listFind[i-1].transform.position;
                 lightN.GetComponent<LightningBoltScript>().EndObject.transform.position = listFind[i].transform.position;
             }
 
