@@ -1,6 +1,5 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using StateMachine;
 using UnityEngine.UI;
 
 public class ItemHero : ItemShop

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Serializers;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 

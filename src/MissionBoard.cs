@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Serializers;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
