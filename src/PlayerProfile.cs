@@ -87,8 +87,8 @@ public class PlayerProfile {
         listDoneStage = new List<PlayerStage>();
 		for (int i = 0; i < 5; i++) {
 			for (int j = 1; j <= 8; j++) {
-                bool isUnlock = Constant.IsLockLevel(i, j);
-				if(!isUnlock)
+                bool isLock = Constant.IsLockLevel(i, j);
+				if(!isLock)
 				{
                     PlayerStage stage = new PlayerStage();
                     stage.index = i * 100 + j;
