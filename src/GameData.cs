@@ -42,10 +42,10 @@ public class GameData
 			json = File.ReadAllText("/sdcard/character.json");
 		}
 		else{
-			TextAsset plantData = (TextAsset) Resources.Load ("character", typeof(TextAsset));
+			TextAsset textAsset = (TextAsset) Resources.Load ("character", typeof(TextAsset));
 			
-			if (plantData != null)
-				json = plantData.text;
+			if (textAsset != null)
+				json = textAsset.text;
 		}
 		
 		JSONNode n = JSON.Parse (json);
@@ -70,10 +70,10 @@ public class GameData
 			json = File.ReadAllText("/sdcard/enemy.json");
 		}
 		else{
-			TextAsset plantData = (TextAsset) Resources.Load ("enemy", typeof(TextAsset));
+			TextAsset textAsset = (TextAsset) Resources.Load ("enemy", typeof(TextAsset));
 			
-			if (plantData != null)
-				json = plantData.text;
+			if (textAsset != null)
+				json = textAsset.text;
 				
 		}
 		
@@ -96,10 +96,10 @@ public class GameData
 		if (File.Exists("/sdcard/game_stage.json"))
 			json = File.ReadAllText("/sdcard/game_stage.json");
 		else{
-			TextAsset plantData = (TextAsset) Resources.Load ("game_stage", typeof(TextAsset));
+			TextAsset textAsset = (TextAsset) Resources.Load ("game_stage", typeof(TextAsset));
 			
-			if (plantData != null)
-				json = plantData.text;
+			if (textAsset != null)
+				json = textAsset.text;
 		}
 		
 		JSONNode n = JSON.Parse (json);
@@ -126,10 +126,10 @@ public class GameData
 			json = File.ReadAllText("/sdcard/gun.json");
 		}
 		else{
-			TextAsset plantData = (TextAsset) Resources.Load ("gun", typeof(TextAsset));
+			TextAsset textAsset = (TextAsset) Resources.Load ("gun", typeof(TextAsset));
 			
-			if (plantData != null)
-				json = plantData.text;
+			if (textAsset != null)
+				json = textAsset.text;
 		}
 		
 		JSONNode n = JSON.Parse (json);
@@ -149,10 +149,10 @@ public class GameData
 		if (File.Exists("/sdcard/mission.json"))
 			json = File.ReadAllText("/sdcard/mission.json");
 		else{
-			TextAsset plantData = (TextAsset) Resources.Load ("mission", typeof(TextAsset));
+			TextAsset textAsset = (TextAsset) Resources.Load ("mission", typeof(TextAsset));
 			
-			if (plantData != null)
-				json = plantData.text;
+			if (textAsset != null)
+				json = textAsset.text;
 		}
 		
 		JSONNode n = JSON.Parse (json);
