@@ -22,8 +22,8 @@ public class MA_EnemySpawner : MonoBehaviour
 		{
 			Vector3 position = this.trans.position;
 			// Integer Range excludes the upper bound, so each batch has 1 or 2 enemies.
-			int num = UnityEngine.Random.Range(1, 3);
-			for (int i = 0; i < num; i++)
+			int count = UnityEngine.Random.Range(1, 3);
+			for (int i = 0; i < count; i++)
 			{
 				// Reuses position.x, so a second enemy is offset from the first one's x. It can
 				// end up as much as 12 units from the spawner.
