@@ -24,9 +24,8 @@ public class MA_Laser : MonoBehaviour
 	private void Update()
 	{
 		// Rises at 10 units per second.
-		float num = 10f * Time.deltaTime;
 		Vector3 position = this.trans.position;
-		position.y += num;
+		position.y += 10f * Time.deltaTime;
 		this.trans.position = position;
 		// Removed once above y = 7.
 		if (this.trans.position.y > 7f)
