@@ -270,8 +270,7 @@ public class Constant
         angelV.Normalize();
         // Returns degrees in -180..180 from a toward b: 0 along +x, 90 along +y. Equal points give
         // 0.
-        var Angel = Mathf.Atan2(angelV.y, angelV.x) * Mathf.Rad2Deg;
-        return Angel;
+        return Mathf.Atan2(angelV.y, angelV.x) * Mathf.Rad2Deg;
     }
 
     public static void SaveHighestCombo(int combo, int map, int level)

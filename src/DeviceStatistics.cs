@@ -33,8 +33,7 @@ public class DeviceStatistics : MonoBehaviour {
 		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");     
 		AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver"); 
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-		string id =	secure.CallStatic<string>("getString", contentResolver, "android_id"); 
-		androidID = id;
+		androidID =	secure.CallStatic<string>("getString", contentResolver, "android_id"); 
 
         PushInfo();
 
