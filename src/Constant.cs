@@ -61,13 +61,13 @@ public class Constant
     {
         // Worlds are 0-based and maps 1-based, with MAX_LEVEL (8) maps per world. World 0 map 1 is
         // index 0 (10); world 1 map 3 is index 10 (30). Indexes past 49 or below 0 throw.
-        return ComboTriggers[world * 8 + map - 1];
+        return ComboTriggers[world * MAX_LEVEL + map - 1];
     }
 
     public static bool IsDoneComboTrigger(int combo, int worldID, int levelID)
     {
         // Same index rule as GetComboTrigger.
-        int index = worldID * 8 + levelID - 1;
+        int index = worldID * MAX_LEVEL + levelID - 1;
 
         return combo >= ComboTriggers[index];
     }

@@ -65,7 +65,7 @@ public class DeviceStatistics : MonoBehaviour {
         string dataStage = string.Empty;
         for (int i = 0; i < 5; i++)
         {
-            for (int j = 1; j <= 8; j++)
+            for (int j = 1; j <= Constant.MAX_LEVEL; j++)
             {
                 int score = Constant.GetHighScore(i, j);
                 int combo = Constant.GetHighestCombo(i, j);

@@ -86,7 +86,7 @@ public class PlayerProfile {
         gem = Constant.GetTotalCrystal();
         listDoneStage = new List<PlayerStage>();
 		for (int i = 0; i < 5; i++) {
-			for (int j = 1; j <= 8; j++) {
+			for (int j = 1; j <= Constant.MAX_LEVEL; j++) {
                 bool isLock = Constant.IsLockLevel(i, j);
 				if(!isLock)
 				{
