@@ -104,7 +104,7 @@ public class PlayerProfile {
 		}
 
         heros = new List<PlayerHero>();
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < (int)PlayerData.TYPE.MAX; i++)
             if (PlayerData.IsLock((PlayerData.TYPE)i) == false)
             {
                 PlayerHero aHero = new PlayerHero();
@@ -113,7 +113,7 @@ public class PlayerProfile {
                 heros.Add(aHero);
             }
         guns = new List<PlayerGun>();
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)GunData.TYPE.MAX; i++)
             if (GunData.IsLock((GunData.TYPE)i) == false)
             {
                 PlayerGun aGun = new PlayerGun();
@@ -122,7 +122,7 @@ public class PlayerProfile {
                 guns.Add(aGun);
             }
 		listAchievement = new List<PlayerAchievement> ();
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)ButtonAchievement.ACHIEVEMENT_TYPE.MAX; i++) {
 			PlayerAchievement achi = new PlayerAchievement ();
 			achi.type = (ButtonAchievement.ACHIEVEMENT_TYPE)i;			
 			achi.level = ObscuredPrefs.GetInt ("AchiLevel" + achi.type, 0);
@@ -134,7 +134,7 @@ public class PlayerProfile {
         totalKill = Constant.GetTotalKill();
         totalScore = Constant.GetTotalScore();
         abilities = new List<PlayerAbility> ();
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)ItemAbility.ABILITY_TYPE.MAX; i++) {
 			int level = ItemAbility.GetUpgradeTime((ItemAbility.ABILITY_TYPE)i);
             if (level > 0)
             {
