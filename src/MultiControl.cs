@@ -38,7 +38,7 @@ public class MultiControl : MonoBehaviour
 			return;
 		foreach (object friend in (List<object>)data)
 		{
-			GameObject row = (GameObject)Instantiate(friendPrefab);
+			GameObject row = Instantiate(friendPrefab);
 			row.transform.SetParent(grid, false);
 			row.SetActive(true);
 			row.GetComponent<FriendContent>().Init(friend);
