@@ -92,41 +92,41 @@ public class DailySpin : MonoBehaviour
 	}
 
 	/// <summary>
-	/// num falls in 0..6999. COIN_SMALL takes 3000 of those values, COIN_NORMAL and COIN_BIG 500
+	/// roll falls in 0..6999. COIN_SMALL takes 3000 of those values, COIN_NORMAL and COIN_BIG 500
 	/// each, and GEM, GEM2 and GEM1 1000 each.
 	/// </summary>
 	public void SelectGift()
 	{
-		int num = UnityEngine.Random.Range(0, 7000);
-		if (num < 3000)
+		int roll = UnityEngine.Random.Range(0, 7000);
+		if (roll < 3000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.COIN_SMALL;
 		}
-		else if (num < 3500)
+		else if (roll < 3500)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.COIN_NORMAL;
 		}
-		else if (num < 4000)
+		else if (roll < 4000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.COIN_BIG;
 		}
-		else if (num < 5000)
+		else if (roll < 5000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.GEM;
 		}
-		else if (num < 6000)
+		else if (roll < 6000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.GEM2;
 		}
-		else if (num < 7000)
+		else if (roll < 7000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.GEM1;
 		}
-		else if (num < 8000)
+		else if (roll < 8000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.BUFF_COIN;
 		}
-		else if (num < 9000)
+		else if (roll < 9000)
 		{
 			this.typeDraw = BtGif.GIFT_TYPE.BUFF_DAMAGE;
 		}
@@ -157,15 +157,15 @@ public class DailySpin : MonoBehaviour
 		int previousIndex = 0;
 		for (;;)
 		{
-			int num = 0;
+			int index = 0;
 			// Loops until the pick differs from the last cell, so two hops in a row never land on
 			// the same cell.
-			while (num == previousIndex)
+			while (index == previousIndex)
 			{
-				num = UnityEngine.Random.Range(0, 9);
+				index = UnityEngine.Random.Range(0, 9);
 			}
-			previousIndex = num;
-			this.selected.transform.localPosition = this.ConvertIndex(num);
+			previousIndex = index;
+			this.selected.transform.localPosition = this.ConvertIndex(index);
 			yield return new WaitForSeconds(delay);
 			delay += 0.01f;
 			if (delay > 0.3f)
