@@ -143,11 +143,11 @@ public class BtLevel : MonoBehaviour {
 		// there.
 		int scoreCnt = json["leaderboard"].Count;
 		for (int i = 0; i < scoreCnt; i++) {
-			JSONNode obj = json["leaderboard"][i];
+			JSONNode entry = json["leaderboard"][i];
 			GameObject instancedBlock = NGUITools.AddChild(grid, friendPrefab);
 			instancedBlock.SetActive(true);
 			// Rank is the array position starting at 1.
-			instancedBlock.GetComponent<ScoreItem>().Init(obj["facebook_id"].Value, obj["data"].Value, obj["user_name"].Value , (i + 1).ToString());
+			instancedBlock.GetComponent<ScoreItem>().Init(entry["facebook_id"].Value, entry["data"].Value, entry["user_name"].Value , (i + 1).ToString());
 		}
 		grid.GetComponent<UIGrid>().Reposition();
 	}
