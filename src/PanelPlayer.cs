@@ -62,12 +62,12 @@ public class PanelPlayer : MonoBehaviour {
             if (timeCount > 3) {
                 LeanTween.moveLocal(instance.gameObject, Vector3.right * 38, 0.5f);
                 LeanTween.scale(instance.gameObject, new Vector3(1f, 1f, 1f), 0.5f);
-                // The factor is relative to the current size. With startSize 0.95, a = 2, which
+                // The factor is relative to the current size. With startSize 0.95, factor = 2, which
                 // brings startSize back to 1.9.
-                float a = 1.9f / instance.normalEff.startSize;
-                instance.normalEff.Scale(a, 0.5f);
-                instance.upgradeEff.Scale(a, 0.5f);
-                instance.redEff.Scale(a, 0.5f);
+                float factor = 1.9f / instance.normalEff.startSize;
+                instance.normalEff.Scale(factor, 0.5f);
+                instance.upgradeEff.Scale(factor, 0.5f);
+                instance.redEff.Scale(factor, 0.5f);
                 timeCount = 0;
             }
         }

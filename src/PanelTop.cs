@@ -26,10 +26,10 @@ public class PanelTop : MonoBehaviour {
             LeanTween.scale(PanelPlayer.instance.gameObject, new Vector3(1f, 1f, 1f), 0.5f);
             // Same relative factor as in PanelPlayer: normalEff's start size ends at 1.9, and the
             // other two effects scale by the same factor.
-            float a = 1.9f / PanelPlayer.instance.normalEff.startSize;
-            PanelPlayer.instance.normalEff.Scale(a, 0.5f);
-            PanelPlayer.instance.upgradeEff.Scale(a, 0.5f);
-            PanelPlayer.instance.redEff.Scale(a, 0.5f);
+            float factor = 1.9f / PanelPlayer.instance.normalEff.startSize;
+            PanelPlayer.instance.normalEff.Scale(factor, 0.5f);
+            PanelPlayer.instance.upgradeEff.Scale(factor, 0.5f);
+            PanelPlayer.instance.redEff.Scale(factor, 0.5f);
         }
         else {
 
@@ -63,10 +63,10 @@ public class PanelTop : MonoBehaviour {
             // The ability tab parks the preview at x = -340 and hides the hero and weapon details.
             LeanTween.moveLocal(PanelPlayer.instance.gameObject, Vector3.right * -340, 0.5f);
             LeanTween.scale(PanelPlayer.instance.gameObject, new Vector3(1f, 1f, 1f), 0.5f);
-            float a = 1.9f / PanelPlayer.instance.normalEff.startSize;
-            PanelPlayer.instance.normalEff.Scale(a, 0.5f);
-            PanelPlayer.instance.upgradeEff.Scale(a, 0.5f);
-            PanelPlayer.instance.redEff.Scale(a, 0.5f);
+            float factor = 1.9f / PanelPlayer.instance.normalEff.startSize;
+            PanelPlayer.instance.normalEff.Scale(factor, 0.5f);
+            PanelPlayer.instance.upgradeEff.Scale(factor, 0.5f);
+            PanelPlayer.instance.redEff.Scale(factor, 0.5f);
             detailList[0].GetComponent<UIWidget>().alpha=0;
             detailList[1].GetComponent<UIWidget>().alpha = 0;
         }
