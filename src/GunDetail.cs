@@ -68,16 +68,16 @@ public class GunDetail:MonoBehaviour
     /// selectedGun is always replaced, but prevvousGun only changes for an unlocked gun, so it
     /// keeps the last unlocked one.
     /// </summary>
-    public void Init(GunData.TYPE indexChar, BtGun btHero)
+    public void Init(GunData.TYPE gunType, BtGun btGun)
     {
-        selectedGun = btHero;
+        selectedGun = btGun;
         gameObject.SetActive(true);
         if (!selectedGun.isLock)
         {
             prevvousGun = selectedGun;
         }
         // data and isLock must be set before UpdateStats, which reads both.
-        data = GunData.Load(indexChar);
+        data = GunData.Load(gunType);
         isLock = data.IsLock();
         UpdateStats();
     }
