@@ -51,9 +51,9 @@ public class MapDetail : MonoBehaviour
 		Constant.LogAnalytics("World Screen Action","Show world screen",string.Empty,0);
 	}
 	//score
-	public static int SetScore (int worldName, int index)
+	public static int SetScore (int world, int index)
 	{
-		int score = worldName * 100 + index;
+		int score = world * 100 + index;
 		if (score > GetScore ()) {
 			ObscuredPrefs.SetInt ("HS", score);
 			return score;
