@@ -38,7 +38,7 @@ public class BtGun : MonoBehaviour {
 		}else{
 			int time = GunData.GetUpgradeTime(type);
 			// Ten or more upgrades shows "Max" instead of the count.
-			if (time >= 10) {
+			if (time >= GunData.MAX_UPGRADE) {
 				upgrade.text = "Upgrade: Max";
 			}else{
 				upgrade.text = "Upgrade: " + time;

@@ -37,7 +37,7 @@ public class BtHero : MonoBehaviour {
 		}else{
 			int time = PlayerData.GetUpgradeTime(type);
 			// Ten or more upgrades shows "Max".
-			if (time >= 10) {
+			if (time >= PlayerData.MAX_UPGRADE) {
 				upgrade.text = "Upgrade: Max";
 			}else{
 				upgrade.text = "Upgrade: " + time;

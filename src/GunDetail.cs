@@ -156,7 +156,7 @@ public class GunDetail:MonoBehaviour
         btMax.SetActive(false);
         unlockPrice.text = data.UpgradeCoin().ToString();
         // At 10 or more upgrades Max replaces Upgrade. A locked gun only ever shows Unlock.
-        if (!isLock && data.upgradeTime >= 10)
+        if (!isLock && data.upgradeTime >= GunData.MAX_UPGRADE)
         {
             btMax.SetActive(true);
             btUpgrade.SetActive(false);

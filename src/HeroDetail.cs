@@ -116,7 +116,7 @@ public class HeroDetail : MonoBehaviour
         btMax.SetActive(false);
         unlockPrice.text = data.UpgradeCoin().ToString();
         // At 10 or more upgrades Max replaces Upgrade.
-        if (!isLock && data.upgradeTime >= 10)
+        if (!isLock && data.upgradeTime >= PlayerData.MAX_UPGRADE)
         {
             btMax.SetActive(true);
             btUpgrade.SetActive(false);
