@@ -27,7 +27,7 @@ public class BtLevel : MonoBehaviour {
 			}else{
 				starHide.SetActive(true);
 				// Level 8 uses the boss background and hides its number.
-				if(index == 8){
+				if(index == Constant.MAX_LEVEL){
 					bg.spriteName = "stageboss";
 					btName.gameObject.SetActive(false);
 				}else{

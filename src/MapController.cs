@@ -52,11 +52,11 @@ public class MapController : MonoBehaviour
         for (int i = 0; i < 5; i++)
         {
             bool isBreak = false;
-            for (int j = 1; j <= 8; j++)
+            for (int j = 1; j <= Constant.MAX_LEVEL; j++)
             {
                 if (!Constant.IsLockLevel(i, j))
                 {
-                    levelIndex = i * 8 + j;
+                    levelIndex = i * Constant.MAX_LEVEL + j;
                 }
                 else
                 {

@@ -78,12 +78,12 @@ public class MapDetail : MonoBehaviour
 		// Stages wrap around within 1..8 in both directions.
 		if (gesture.swipe == EasyTouch.SwipeDirection.Left) {
 			Hlevel++;
-			if (Hlevel > 8)
+			if (Hlevel > Constant.MAX_LEVEL)
 				Hlevel = 1;
 		} else if (gesture.swipe == EasyTouch.SwipeDirection.Right) {
 			Hlevel--;
 			if (Hlevel < 1)
-				Hlevel = 8;
+				Hlevel = Constant.MAX_LEVEL;
 		}
 		BtLevel[] list = FindObjectsOfType<BtLevel> ();
 

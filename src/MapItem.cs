@@ -33,7 +33,7 @@ public class MapItem : MonoBehaviour
 		stars.text = starsNumber.ToString () + "/30";
 		// Each world needs 15 stars per index, e.g. index 2 needs 30.
 		requireStar = index * 15;
-		if (MapController.instance.TotalStars >= requireStar && index > 0 && Constant.GetLevelStars (index - 1, 8) > 0) {
+		if (MapController.instance.TotalStars >= requireStar && index > 0 && Constant.GetLevelStars (index - 1, Constant.MAX_LEVEL) > 0) {
 			isLock = false;
             ObscuredPrefs.SetInt("Map" + index, 1);
 			maxIndex = Mathf.Max (maxIndex, index);
