@@ -32,7 +32,7 @@ public class MapItem : MonoBehaviour
 		}
 		stars.text = starsNumber.ToString () + "/30";
 		// Each world needs 15 stars per index, e.g. index 2 needs 30.
-		requireStar = index * 15;
+		requireStar = index * Constant.REQUIRE_STARS;
 		if (MapController.instance.TotalStars >= requireStar && index > 0 && Constant.GetLevelStars (index - 1, Constant.MAX_LEVEL) > 0) {
 			isLock = false;
             ObscuredPrefs.SetInt("Map" + index, 1);
