@@ -44,7 +44,7 @@ public class AbilityItem : MonoBehaviour
         // left at 0.
         if (AbilityItem.abilitys == null)
         {
-            AbilityItem.abilitys = new int[6];
+            AbilityItem.abilitys = new int[(int)AbilityItem.ABILITY_TYPE.MAX];
             for (int i = 0; i < AbilityItem.abilitys.Length; i++)
             {
                 AbilityItem.abilitys[i] = AbilityItem.GetUpgradeTime((AbilityItem.ABILITY_TYPE)(i));
