@@ -48,9 +48,9 @@ public class GameOver : MonoBehaviour
 		Constant.LogAnalytics("Game Balance", "Game over", "stage_" + (MapDetail.selectedMap+1) +"_" + MapDetail.selectedLevel, 0);
         Constant.LogFirebaseEvent("Game over");
 
-		// The first-time upgrade tutorial shows only while IsTutShop1 is unset, for character type
-		// 0 with no upgrades.
-		if (ObscuredPrefs.GetInt("IsTutShop1", 0) == 0 && (int)PlayerController.instance.Data.type == 0 && PlayerController.instance.Data.upgradeTime == 0)
+		// The first-time upgrade tutorial shows only while IsTutShop1 is unset, for the default
+		// character with no upgrades.
+		if (ObscuredPrefs.GetInt("IsTutShop1", 0) == 0 && PlayerController.instance.Data.type == PlayerData.TYPE.DEFAULT && PlayerController.instance.Data.upgradeTime == 0)
 		{
 			isTut = true;
 			hand.SetActive(true);
