@@ -65,7 +65,7 @@ public class HeroDetail : MonoBehaviour
     public void UpdateStats()
     {
         // Integer division halves the upgrades, so upgradeTime 5 gives 5 / 2 + 3 = 5 speed bars.
-        int speedVal = (int)(data.upgradeTime / 2) + 3;
+        int speedVal = data.upgradeTime / 2 + 3;
         for (int i = 0; i < speed.transform.childCount; i++)
         {
             speed.transform.GetChild(i).gameObject.SetActive(i < speedVal);
