@@ -1,10 +1,10 @@
-// Tests: the plain slips of issue 11 that no other test's job reaches (the others are asserted in the tests of their job).
+// Tests: game over by a declined time-up board, the shop's way home after a Map4 game over, and a versus hero's MAGNET ability.
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	public class SlipTests
+	public class GameOverAndAbilityTests
 	{
 		// A new player past the shop tutorials, playing world-level as MapDetail starts it, without the countdown.
 		static Play Stage(int world, int level)
@@ -20,7 +20,7 @@ namespace Game.Tests
 			return p;
 		}
 
-		// Slip 4: the time-up board declined, or its video failing, ends the game as time up.
+		// The time-up board declined, or its video failing, ends the game as time up.
 		[Theory]
 		[InlineData("tap BtNo")]
 		[InlineData("tap AskBoard OnFail")]
@@ -31,7 +31,7 @@ namespace Game.Tests
 			Assert.Contains("UI/GameOver/Reason: sprite timeup", p.Run("wait .6", decline, "show"));
 		}
 
-		// Slip 6: the shop opened from a Map4 game over goes home to the world map.
+		// The shop opened from a Map4 game over goes home to the world map.
 		[Fact]
 		public void ShopAfterAMap4GameOverGoesHomeToMapSelect()
 		{
@@ -40,7 +40,7 @@ namespace Game.Tests
 			Assert.StartsWith("scene MapSelect", p.Run("tap BtHome", "wait 3", "show"));
 		}
 
-		// Slip 5: in a versus match (a room of this process alone) a hero with the MAGNET ability has its magnet on.
+		// In a versus match (a room of this process alone) a hero with the MAGNET ability has its magnet on.
 		[Fact]
 		public void VersusHeroWithMagnetAbilityTurnsItsMagnetOn()
 		{
