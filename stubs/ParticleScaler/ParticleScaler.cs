@@ -15,8 +15,7 @@ public static class ParticleScaler
 	{
 		foreach (ParticleSystem p in Systems(particles, includeChildren))
 		{
-			ParticleSystem ps = p;
-			LeanTween.value(ps.gameObject, ps.startSize, ps.startSize * scale, time).setOnUpdate((float v) => ps.startSize = v);
+			LeanTween.value(p.gameObject, p.startSize, p.startSize * scale, time).setOnUpdate((float v) => p.startSize = v);
 		}
 	}
 
