@@ -221,7 +221,7 @@ public static class PhotonNetwork
 		try
 		{
 			for (int i = 0; i < views.Length && i < ids.Count; i++) views[i].viewID = (int)ids[i];
-			go = (GameObject)Object.Instantiate(prefab, new Vector3((float)p[0], (float)p[1], (float)p[2]), new Quaternion((float)r[0], (float)r[1], (float)r[2], (float)r[3]));
+			go = Object.Instantiate(prefab, new Vector3((float)p[0], (float)p[1], (float)p[2]), new Quaternion((float)r[0], (float)r[1], (float)r[2], (float)r[3]));
 		}
 		finally
 		{
